@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback signalling that a grid was generated.
+/// </summary>
+public delegate void GridGenerated();

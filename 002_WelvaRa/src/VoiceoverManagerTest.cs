@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no members; it adds nothing beyond its presence.
+/// </summary>
+public class VoiceoverManagerTest : MonoBehaviour
+{
+}
