@@ -18,7 +18,7 @@ public class FiverManager : BaseChallengeGame
     public bool[,] state;
     #endregion
 
-    [ContextMenu("Init")]
+    [UnityEngine.ContextMenu("Init")]
     void Start()
     {
         board.Init(this);

@@ -4,6 +4,7 @@ public class GameLoading : MonoBehaviour {
 
 	void Awake(){
 		PlayerPrefsManager.LoadOptions();
+		Localization.SetLocalization(PlayerPrefsManager.LoadLanguage());
 		Screen.fullScreen = GameContext.IsFullscreen;
 	}
 	

@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Interaction object is a gameobject tht can be clicked.
+/// Subclasses supply XML and image; the name is fixed at construction.
 /// </summary>
 public abstract class InteractionObject
 {
@@ -11,7 +12,7 @@ public abstract class InteractionObject
 	/// Initializes a new instance of the InteractionObject class.
 	/// </summary>
 	/// <param name="name">Unique name for object.</param>
-	public InteractionObject(string name)
+	protected InteractionObject(string name)
 	{
 		// Name is the key passed to every resource lookup in the subclasses.
 		Name = name;
@@ -20,9 +21,9 @@ public abstract class InteractionObject
 	#endregion Constructor
 
     /// <summary>
-    /// Setter is public; changing Name changes what GetXml and GetImage load.
+    /// Private setter: the name cannot change after construction.
     /// </summary>
-    public string Name { get; set; }
+    public string Name { get; private set; }
 	
 	/// <summary>
 	/// Gets or sets a value indicating whether IsActive.

@@ -70,7 +70,7 @@ public class MiniGamesManager : MonoBehaviour {
 	/// <summary>
 	/// Must run before any challenge is opened or closed, since CloseChallenge writes into these
 	/// arrays without null checks. Sizes are fixed: three memory slots, three tile slots, two fiver
-	/// grids (4x4 and 5x5) and eight puzzle slots.
+	/// grids (4x4 and 6x6) and eight puzzle slots.
 	/// </summary>
 	public void Init(){
 		// A value of 0 means no saved memory progress, because PlayChallenge only restores values
@@ -81,7 +81,7 @@ public class MiniGamesManager : MonoBehaviour {
 		tilesState = new Vector4[3][,];
 		fiverState = new bool[2][,];
 		fiverState[0] = new bool[4, 4];
-		fiverState[1] = new bool[5, 5];
+		fiverState[1] = new bool[6, 6];
 		puzzleState = new System.Collections.Generic.List<PuzzleTileState>[8];
 	}
 
@@ -315,7 +315,6 @@ public class MiniGamesManager : MonoBehaviour {
 					challenge.GetComponent<FiverManager>().state = fiverState[0];
 				}
 				break;
-			// This case uses fiverState[1], which Init creates as a 5x5 grid.
 			case "Fiver6x6":	
 				currentChallengeName = "Fiver6x6";
 				challenge = (GameObject)Instantiate(fiverChallenge[1]);

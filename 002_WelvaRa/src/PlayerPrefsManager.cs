@@ -192,10 +192,10 @@ public class PlayerPrefsManager {
 	/// The language.
 	/// </returns>
 	public static Localization.Languages LoadLanguage() {
-		// Language defaults to English when nothing is stored. A stored name that is not an enum
-		// member makes Enum.Parse throw.
+		// None when nothing is stored: no language is chosen yet, and texts come from the base
+		// files. A stored name that is not an enum member makes Enum.Parse throw.
 		return (Localization.Languages)(!string.IsNullOrEmpty(PlayerPrefs.GetString(languageKey)) ?
-			Enum.Parse(typeof(Localization.Languages), PlayerPrefs.GetString(languageKey)) : Localization.Languages.English);
+			Enum.Parse(typeof(Localization.Languages), PlayerPrefs.GetString(languageKey)) : Localization.Languages.None);
 	}
 	
 	public static void SaveLanguage(Localization.Languages language) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Runtime.InteropServices;
-using Prime31;
 
 public class StoreManager : MonoBehaviour {
     public delegate void FullGamePurchasedEventHandler();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using WelvaRa.Engine.Xml.Entities.Treasures;
-using WelvaRa.Engine.Xml.Entities.Treasures.Difficulties;
+using Difficulty = WelvaRa.Engine.Xml.Entities.Treasures.Difficulties.Difficulty;
 
 /// <summary>
 /// Treasure.

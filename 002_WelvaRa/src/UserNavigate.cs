@@ -131,7 +131,7 @@ public static class UserNavigate {
 	                    aColor = curTexture.GetPixelBilinear(hit.textureCoord.x, hit.textureCoord.y).a;
 	
 	                    if (aColor >= 0.1f) {
-	                        int id = SpritesUtils.GetObjectId (hitObject.name);
+	                        string id = SpritesUtils.GetObjectId (hitObject.name);
 	                        ContextMenu.Show(new ActiveInteractionObject(id), pointerPosition);
 	                        break;
 	                    }                
