@@ -127,7 +127,8 @@ namespace Host
 
 		private static void MiniGamesManager(GameObject go)
 		{
-			FillMiniGamesManager(Add<MiniGamesManager>(go));
+			MiniGamesManager manager = Add<MiniGamesManager>(go);
+			FillMiniGamesManager(manager);
 		}
 
 		#endregion

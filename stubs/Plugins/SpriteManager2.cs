@@ -64,14 +64,31 @@ public class Sprite : AutoSpriteBase
 {
 }
 
-/// <summary>A text label: it keeps its text.</summary>
+/// <summary>A text label: it keeps its text, font and character size.</summary>
 public class SpriteText : MonoBehaviour
 {
 	public string text = "";
+	public TextAsset font;
+	public float characterSize = 1f;
 
 	public string Text
 	{
 		get { return text; }
 		set { text = value ?? ""; }
+	}
+
+	/// <summary>The font definition, and its material on the renderer if there is one.</summary>
+	public void SetFont(TextAsset newFont, Material fontMaterial)
+	{
+		font = newFont;
+		if (renderer != null)
+		{
+			renderer.sharedMaterial = fontMaterial;
+		}
+	}
+
+	public void SetCharacterSize(float size)
+	{
+		characterSize = size;
 	}
 }
