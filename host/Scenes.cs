@@ -24,7 +24,9 @@ namespace Host
 			Add("Splash", Splash);
 			Add("MainMenu", MainMenu);
 			RegisterLocations();
-			RegisterMinigames(match3Grid);
+			RegisterMatch3(match3Grid);
+			RegisterSlots();
+			RegisterBeechinko();
 		}
 
 		private static void Add(string name, Action build)
@@ -34,7 +36,11 @@ namespace Host
 
 		static partial void RegisterLocations();
 
-		static partial void RegisterMinigames(bool match3Grid);
+		static partial void RegisterMatch3(bool match3Grid);
+
+		static partial void RegisterSlots();
+
+		static partial void RegisterBeechinko();
 
 		#region Helpers
 
