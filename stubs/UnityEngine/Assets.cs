@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): assets (textures, sounds, text, materials, meshes) and Resources.
 // Resources.Load reads the game's Resources folder copied next to the program: .xml/.txt text, .png images, .wav sounds,
-// .mat materials; a prefab path is answered by what the host registered in Engine.Prefabs.
+// .mat materials, .ttf fonts; a prefab path is answered by what the host registered in Engine.Prefabs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -349,6 +349,7 @@ namespace UnityEngine
 			if (typeof(Texture).IsAssignableFrom(type) || type == typeof(Object)) yield return ".png";
 			if (typeof(AudioClip).IsAssignableFrom(type) || type == typeof(Object)) yield return ".wav";
 			if (typeof(Material).IsAssignableFrom(type) || type == typeof(Object)) yield return ".mat";
+			if (typeof(Font).IsAssignableFrom(type) || type == typeof(Object)) yield return ".ttf";
 		}
 
 		private static Object LoadFile(string file, string path, Type type)
@@ -361,6 +362,7 @@ namespace UnityEngine
 			if (extension == ".png") asset = Texture2D.FromPng(data);
 			else if (extension == ".wav") asset = AudioClip.FromWav(data);
 			else if (extension == ".mat") asset = new Material();
+			else if (extension == ".ttf") asset = new Font();
 			else asset = new TextAsset { text = Encoding.UTF8.GetString(data), bytes = data };
 			asset.name = Path.GetFileName(path);
 			cache[key] = asset;

@@ -67,7 +67,7 @@ namespace UnityEngine
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
-	/// <summary>Mouse and keys as the host feeds them; a desktop player has no touches.</summary>
+	/// <summary>Mouse and keys as the host feeds them (the mouse starts at the screen's centre); a desktop player has no touches.</summary>
 	public static class Input
 	{
 		private static readonly Queue<KeyValuePair<bool, Action>> pending = new Queue<KeyValuePair<bool, Action>>();
@@ -92,6 +92,7 @@ namespace UnityEngine
 			frameEvents.Clear();
 			keysDown.Clear();
 			button = down = up = false;
+			position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		}
 
 		/// <summary>Host: the pointer goes down at a GUI point (origin top left) in the next frame.</summary>
