@@ -127,7 +127,7 @@ namespace Host
 
 		private static string Send(string[] args)
 		{
-			GameObject go = GameObject.Find(args[0]);
+			GameObject go = GameObject.Find(args[0]) ?? GameObject.Find(args[0] + "(Clone)");
 			if (go == null) return "no object \"" + args[0] + "\"\n";
 			go.SendMessage(args[1], args.Length > 2 ? args[2] : null, SendMessageOptions.DontRequireReceiver);
 			Frames(1);

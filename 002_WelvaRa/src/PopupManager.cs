@@ -58,7 +58,9 @@ public class PopupManager : MonoBehaviour {
 
 		public void ShowQuestHint () {
 				if (GameContext.HintsManager.IsHintAvailable()) {
-						questPopup.ShowPopup(GameContext.HintsManager.GetHint().HintDescription);
+						QuestHint hint = GameContext.HintsManager.GetHint();
+						hint.Obtain();
+						questPopup.ShowPopup(hint.HintDescription);
 				}
 		}
 }
