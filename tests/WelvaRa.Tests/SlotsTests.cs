@@ -16,15 +16,13 @@ namespace WelvaRa.Tests
 			new Evaluator(new Statements(), new Logger()).EvaluateAction(statement);
 		}
 
-		/// <summary>A new player with the gold given opens the slots from "The Games Hall", as its dialog would.</summary>
-		private static SlotsManager OpenSlots(int gold)
+		/// <summary>A new player (50 gold on arrival) walks to "The Games Hall" and plays the slots at its cabinet.</summary>
+		private static SlotsManager OpenSlots(string statement = null)
 		{
 			Play.NewGame();
-			Eval("GotoLocation('The Games Hall')");
-			Play.Run("wait 2");
-			Eval("AddGold(" + gold + ")");
-			Eval("OpenGame('Slots', '', '')");
-			Play.Run("wait 2");
+			Play.Run("wait 2", "tap Collider Games Hall Door (1)", "press Go to the Games Hall", "wait 4", "drag 100 300 900 300", "wait 1");
+			if (statement != null) Eval(statement);
+			Play.Run("tap Collider Arcade Cabinet (1)", "press Play the slots", "wait 3");
 			Assert.Equal("Slots", Play.Scene);
 			return (SlotsManager)UnityEngine.Object.FindObjectOfType(typeof(SlotsManager));
 		}
@@ -46,7 +44,7 @@ namespace WelvaRa.Tests
 		[Fact]
 		public void LinesAndBetSetTheStakeAndASpinPaysTheTableForItsWinningLines()
 		{
-			SlotsManager slots = OpenSlots(100);
+			SlotsManager slots = OpenSlots();
 			LineButton[] lines = Lines();
 			Tap(lines[0]);
 			Tap(lines[1]);
@@ -57,7 +55,7 @@ namespace WelvaRa.Tests
 			Assert.True(Play.Shows("2x3") && !TipShown(3));
 
 			Play.Run("tap SpinButton", "wait 1");
-			Assert.True(Play.Shows("94"));
+			Assert.True(Play.Shows("44"));
 			Assert.All(Reels(), r => Assert.True(r.renderer.enabled));
 			Assert.False(TipShown(1));
 
@@ -76,8 +74,8 @@ namespace WelvaRa.Tests
 				win += table.Where(p => (int)p.Element("imageId") == id && (int)p.Element("amountSymbols") == run).Sum(p => (int)p.Element("amount")) * 3;
 			}
 			Assert.True(win > 0);
-			Assert.Equal(94 + win, Gold);
-			Assert.True(Play.Shows(win.ToString()) && Play.Shows((94 + win).ToString()));
+			Assert.Equal(44 + win, Gold);
+			Assert.True(Play.Shows(win.ToString()) && Play.Shows((44 + win).ToString()));
 
 			// A winning line blinks for 6 s, then stays shown; a losing one is hidden.
 			for (int l = 0; l < 2; l++)
@@ -92,7 +90,7 @@ namespace WelvaRa.Tests
 		[Fact]
 		public void ASpinIsRefusedWithoutALineOrWhenTheGoldCannotCoverTheStakeAndLinesAndBetStayDuringASpin()
 		{
-			OpenSlots(5);
+			OpenSlots("RemoveGold(45)");
 			LineButton[] lines = Lines();
 			Play.Run("tap SpinButton", "wait 1");
 			Assert.False(SlotsManager.isSpinning);
@@ -118,7 +116,7 @@ namespace WelvaRa.Tests
 		[Fact]
 		public void LeavingShowsTheRoundAndReturnsToTheGamesHallWithTheCoinResultOnce()
 		{
-			OpenSlots(100);
+			OpenSlots();
 			Tap(Lines()[0]);
 			Play.Run("tap SpinButton", "wait 1", "tap ExitSlots");
 			Assert.False(ExitSlots.showEndGamePopup);
@@ -131,9 +129,8 @@ namespace WelvaRa.Tests
 			Assert.False(GameContext.MiniGamesManager.isMiniGameOpened);
 			Assert.True(Play.Shows(won > 1 ? "You have won " + (won - 1) + " gold coins!" : "You have lost 1 gold coins!"));
 
-			Play.Run("wait 5");
-			Eval("GotoLocation('The Red Carpet')");
-			Play.Run("wait 2");
+			Play.Run("wait 5", "tap Collider Red Carpet Door (1)", "press Go back to the Red Carpet", "wait 4");
+			Assert.Equal("The Red Carpet", Play.Scene);
 			Assert.DoesNotContain(GuiRecord.Last, e => e.Text != null && e.Text.EndsWith("gold coins!"));
 		}
 	}
