@@ -76,11 +76,14 @@ public class Manager : MonoBehaviour
         score.DisplayNumber = GlobalData.Score.ToString();
         goldCoins.DisplayNumber = GlobalData.GoldCoins.ToString();
 
-        // Any mouse release anywhere closes both the instructions and the get-started panels,
-        // including the release that opened the instructions.
-        if(Event.current.isMouse && Event.current.type == EventType.MouseUp)
+        // Any mouse press anywhere closes the instructions, so the release that opens them stays
+        // open; any release closes the get-started panel.
+        if(Event.current.isMouse && Event.current.type == EventType.MouseDown)
         {
             instructionsWindow.SetActive(false);
+        }
+        if(Event.current.isMouse && Event.current.type == EventType.MouseUp)
+        {
             getStarted.SetActive(false);
             
         }

@@ -384,7 +384,7 @@ namespace UnityEngine.StandIn
 		private static void Call(string message)
 		{
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-				if (!mb.destroyed && mb.enabled) Messages.Call(mb, message, null, false);
+				if (!mb.destroyed && mb.enabled && mb.started) Messages.Call(mb, message, null, false);
 		}
 
 		private static void LoadPendingLevel()

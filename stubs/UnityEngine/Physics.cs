@@ -352,4 +352,10 @@ namespace UnityEngine
 			Debug.Log("[audio] " + gameObject.name + " plays one shot " + oneShot.name);
 		}
 	}
+
+	/// <summary>The listener; its volume is kept, nothing is heard.</summary>
+	public class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+	}
 }
