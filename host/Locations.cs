@@ -153,7 +153,8 @@ namespace Host
 			string[] objects = ObjectNames(location);
 			for (int i = 0; i < objects.Length; i++)
 			{
-				var position = new Vector3(bounds.Left - 300 + i * 220, 420, 10);
+				float step = objects.Length > 1 ? (bounds.Right - bounds.Left + 800) / (objects.Length - 1) : 0;
+				var position = new Vector3(bounds.Left - 400 + i * step, 420, 10);
 				GameObject image = Make("DisplayImage " + objects[i], sprites.transform);
 				image.transform.position = position;
 				image.transform.localScale = new Vector3(160, 160, 1);
