@@ -16,13 +16,15 @@ namespace WelvaRa.Tests
 			new Evaluator(new Statements(), new Logger()).EvaluateAction(statement);
 		}
 
-		/// <summary>A new player (50 gold on arrival) walks to "The Games Hall" and plays the slots at its cabinet.</summary>
+		/// <summary>A new player (50 gold on arrival) goes to "The Games Hall" and plays the slots, as its cabinet's menu does.</summary>
 		private static SlotsManager OpenSlots(string statement = null)
 		{
 			Play.NewGame();
-			Play.Run("wait 2", "tap Collider Games Hall Door (1)", "press Go to the Games Hall", "wait 4", "drag 100 300 900 300", "wait 1");
+			Eval("GotoLocation('The Games Hall')");
+			Play.Run("wait 3");
 			if (statement != null) Eval(statement);
-			Play.Run("tap Collider Arcade Cabinet (1)", "press Play the slots", "wait 3");
+			Eval("OpenGame('Slots', '', '')");
+			Play.Run("wait 3");
 			Assert.Equal("Slots", Play.Scene);
 			return (SlotsManager)UnityEngine.Object.FindObjectOfType(typeof(SlotsManager));
 		}
@@ -129,7 +131,9 @@ namespace WelvaRa.Tests
 			Assert.False(GameContext.MiniGamesManager.isMiniGameOpened);
 			Assert.True(Play.Shows(won > 1 ? "You have won " + (won - 1) + " gold coins!" : "You have lost 1 gold coins!"));
 
-			Play.Run("wait 5", "tap Collider Red Carpet Door (1)", "press Go back to the Red Carpet", "wait 4");
+			Play.Run("wait 5");
+			Eval("GotoLocation('The Red Carpet')");
+			Play.Run("wait 3");
 			Assert.Equal("The Red Carpet", Play.Scene);
 			Assert.DoesNotContain(GuiRecord.Last, e => e.Text != null && e.Text.EndsWith("gold coins!"));
 		}
