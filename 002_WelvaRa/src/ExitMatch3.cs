@@ -11,7 +11,7 @@ public class ExitMatch3 : MonoBehaviour
     private void OnClick(ref POINTER_INFO ptr )
     {
         // Only a tap counts, and only when no fade or end-game popup is showing.
-        if ( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP && GameContext.FadeToBlack != null && !GameContext.FadeToBlack.IsInFade && !PlayingField.showEndGamePopup)
+        if ( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP && GameContext.FadeToBlack != null && !GameContext.FadeToBlack.IsInFade && !PlayingField.showEndGamePopup && !GoldRush.showEndGamePopup)
         {
             if (GameContext.Player != null && GameContext.MiniGamesManager != null)
             {

@@ -92,6 +92,30 @@ public class Matrix
   }
 
   /// <summary>
+  /// Swap tiles
+  /// </summary>
+  /// <param name="first">Tile</param>
+  /// <param name="second">Another tile</param>
+  /// <returns><c>True</c> if the tiles were neighbours and changed places</returns>
+  public bool TrySwapTiles(Cell first, Cell second) {
+    if (!first.IsNearWith(second)) return false;
+    first.SwapWith(ref second);
+    matrix [first.Column, first.Row] = first;
+    matrix [second.Column, second.Row] = second;
+    return true;
+  }
+
+  /// <summary>
+  /// Move a chip one row down into the empty cell below it
+  /// </summary>
+  /// <param name="cell">Chip</param>
+  public void MoveCellDown(Cell cell) {
+    if (cell.Row + 1 < rows && matrix [cell.Column, cell.Row + 1].Type == Cell.CellType.Empty) {
+      TrySwapTiles(cell, matrix [cell.Column, cell.Row + 1]);
+    }
+  }
+
+  /// <summary>
   /// Is there a combination on the matrix
   /// </summary>
   /// <returns><c>True</c> or <code>false</code></returns>

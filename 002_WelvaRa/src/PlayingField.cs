@@ -68,7 +68,7 @@ public class PlayingField : MonoBehaviour
     {
         ScoreManager.Score = 0;
 
-        candleLightPos = new Rect(candleLightPos.x * GUIManager.currentAspectRatioMultipler + CameraSetupMinigame.left, candleLightPos.y * GUIManager.currentAspectRatioMultipler, candleLightPos.width * GUIManager.currentAspectRatioMultipler, candleLightPos.y * GUIManager.currentAspectRatioMultipler);
+        candleLightPos = new Rect(candleLightPos.x * GUIManager.currentAspectRatioMultipler + CameraSetupMinigame.left, candleLightPos.y * GUIManager.currentAspectRatioMultipler, candleLightPos.width * GUIManager.currentAspectRatioMultipler, candleLightPos.height * GUIManager.currentAspectRatioMultipler);
         candlePos = new Rect(candlePos.x * GUIManager.currentAspectRatioMultipler + CameraSetupMinigame.left, candlePos.y * GUIManager.currentAspectRatioMultipler, candlePos.width * GUIManager.currentAspectRatioMultipler, candlePos.height * GUIManager.currentAspectRatioMultipler);
         lampPos = new Rect(lampPos.x * GUIManager.currentAspectRatioMultipler + CameraSetupMinigame.left, lampPos.y * GUIManager.currentAspectRatioMultipler, lampPos.width * GUIManager.currentAspectRatioMultipler, lampPos.height * GUIManager.currentAspectRatioMultipler);
         lightOnePos = new Rect(lightOnePos.x * GUIManager.currentAspectRatioMultipler + CameraSetupMinigame.left, lightOnePos.y * GUIManager.currentAspectRatioMultipler, lightOnePos.width * GUIManager.currentAspectRatioMultipler, lightOnePos.height * GUIManager.currentAspectRatioMultipler);
