@@ -5,6 +5,8 @@ using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WelvaRa.Tests
 {
 	/// <summary>Starts the game through the host, as a player does, with a fresh PlayerPrefs file.</summary>
