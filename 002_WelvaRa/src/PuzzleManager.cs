@@ -101,8 +101,9 @@ public class PuzzleManager : BaseChallengeGame
 			}
 			else
 			{
-				Drop(dragged);
+				int piece = dragged;
 				dragged = -1;
+				Drop(piece);
 			}
 		}
 	}
