@@ -5,6 +5,9 @@ using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 
+// The engine stand-in is one static world: test classes must not run at the same time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WelvaRa.Tests
 {
 	/// <summary>Starts the game through the host, as a player does, with a fresh PlayerPrefs file.</summary>

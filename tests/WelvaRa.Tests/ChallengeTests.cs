@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using WelvaRa.Engine.Xml;
+using Xunit;
+
+namespace WelvaRa.Tests
+{
+	/// <summary>The challenges a dialog opens with PlayChallenge: the lose statement gives 1 gold, the win statement 50.</summary>
+	public class ChallengeTests
+	{
+		private static int Gold { get { return GameContext.Player.GoldCoins; } }
+
+		private static T Open<T>(string name) where T : BaseChallengeGame
+		{
+			new Evaluator(new Statements(), new Logger()).EvaluateAction("PlayChallenge('" + name + "', 'AddGold(50)', 'AddGold(1)')");
+			Play.Run("frames 2");
+			return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+		}
+
+		/// <summary>A press outside the board: the lose statement runs and the challenge closes.</summary>
+		private static void PressOutside()
+		{
+			int gold = Gold;
+			Play.Run("click 10 10", "frames 10");
+			Assert.Equal(gold + 1, Gold);
+			Assert.False(GameContext.MiniGamesManager.isChallengeOpened);
+		}
+
+		private static Vector2 PointOf(Vector3 world)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(world);
+			return new Vector2(p.x, Screen.height - p.y);
+		}
+
+		private static void Click(Vector3 world)
+		{
+			Vector2 p = PointOf(world);
+			Game.Click(p.x, p.y);
+		}
+
+		/// <summary>The fireworks run for 6 s, then the win statement pays and the challenge closes.</summary>
+		private static void AssertWins(BaseChallengeGame challenge)
+		{
+			int gold = Gold;
+			Play.Run("wait 3");
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType(typeof(ChallengeWin)).Length);
+			Assert.Equal(gold, Gold);
+			Play.Run("wait 3.5");
+			Assert.Equal(gold + 50, Gold);
+			Assert.False(GameContext.MiniGamesManager.isChallengeOpened);
+			Assert.True(challenge == null);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(ChallengeWin)));
+		}
+
+		[Fact]
+		public void EachChallengeNameOpensItsPrefabAndAPressOutsideLoses()
+		{
+			Play.NewGame();
+			string[] names =
+			{
+				"PuzzlePirate", "PuzzleIntro", "PuzzleBernadette", "PuzzlePlant", "PuzzleMentor", "PuzzleClock", "PuzzlePackage", "PuzzleMcDorkle",
+				"Memory1", "Memory2", "Memory3", "TilesFauna", "TilesBearSoldier", "TilesIncindio", "Fiver4x4", "Fiver6x6"
+			};
+			TextWriter console = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				foreach (string name in names)
+				{
+					BaseChallengeGame challenge = Open<BaseChallengeGame>(name);
+					Assert.StartsWith(name.TrimEnd('1', '2', '3'), challenge.name);
+					Assert.True(GameContext.MiniGamesManager.isChallengeOpened);
+					Play.Run("click 512 384");
+					Assert.True(challenge != null);
+					PressOutside();
+					Assert.True(challenge == null);
+				}
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+
+		[Fact]
+		public void FiverFlipsNeighboursKeepsThemWhenClosedResetsAndWinsWhenAllAreFlipped()
+		{
+			Play.NewGame();
+			FiverManager fiver = Open<FiverManager>("Fiver4x4");
+			Click(fiver.board.field[1, 1].transform.position);
+			var flipped = new[] { new[] { 1, 1 }, new[] { 0, 1 }, new[] { 2, 1 }, new[] { 1, 0 }, new[] { 1, 2 } };
+			Func<FiverManager, int> count = f => f.board.field.Cast<FiverTile>().Count(t => t.isChecked);
+			Assert.Equal(5, count(fiver));
+			Assert.All(flipped, c => Assert.True(fiver.board.field[c[0], c[1]].isChecked));
+			PressOutside();
+
+			fiver = Open<FiverManager>("Fiver4x4");
+			Assert.Equal(5, count(fiver));
+			Assert.All(flipped, c => Assert.True(fiver.board.field[c[0], c[1]].isChecked));
+			Play.Run("tap ResetButton");
+			Assert.Equal(0, count(fiver));
+
+			foreach (int[] c in new[] { new[] { 0, 2 }, new[] { 1, 0 }, new[] { 2, 3 }, new[] { 3, 1 } })
+			{
+				Click(fiver.board.field[c[0], c[1]].transform.position);
+			}
+			Assert.Equal(16, count(fiver));
+			AssertWins(fiver);
+		}
+
+		[Fact]
+		public void TilesSwapOnTwoTapsKeepTheirPlacesWhenClosedAndWinInOrder()
+		{
+			Play.NewGame();
+			TilesManager tiles = Open<TilesManager>("TilesFauna");
+			Tile a = tiles.tilesMatrix[0, 0], b = tiles.tilesMatrix[4, 4];
+			Vector3 pa = a.transform.position, pb = b.transform.position;
+			Play.Run("tap " + a.name);
+			Assert.NotNull(GameObject.Find("Highlight(Clone)"));
+			Play.Run("tap " + b.name);
+			Assert.Equal(pb, a.transform.position);
+			Assert.Equal(pa, b.transform.position);
+			Func<TilesManager, string> places = m => string.Join(" ", m.tilesMatrix.Cast<Tile>().OrderBy(t => t.number).Select(t => t.transform.localPosition));
+			string before = places(tiles);
+			PressOutside();
+
+			tiles = Open<TilesManager>("TilesFauna");
+			Assert.Equal(before, places(tiles));
+			// Slot i of the picture (5x5 tiles of 100x80 about the centre) is tile number i's place.
+			Tile[] board = tiles.tilesMatrix.Cast<Tile>().ToArray();
+			for (int i = 0; i < 25; i++)
+			{
+				Vector3 slot = new Vector3(i % 5 * 100 - 200, 160 - i / 5 * 80, -1);
+				Tile here = board.First(t => Vector3.Distance(t.transform.localPosition, slot) < 1);
+				if (here.number != i) Play.Run("tap " + board.First(t => t.number == i).name, "tap " + here.name);
+			}
+			Assert.Equal(Enumerable.Range(0, 25), tiles.tilesMatrix.Cast<Tile>().Select(t => t.number));
+			AssertWins(tiles);
+		}
+
+		[Fact]
+		public void PuzzlePiecesDraggedHomeStayThereWhenClosedAndAllHomeWins()
+		{
+			Play.NewGame();
+			PuzzleManager puzzle = Open<PuzzleManager>("PuzzlePirate");
+			Transform prefab = GameContext.MiniGamesManager.puzzleChallenge[0].transform;
+			Func<int, Vector3> home = i => puzzle.transform.position + prefab.Find("Piece" + i).localPosition;
+			Action<int> dragHome = i =>
+			{
+				Vector2 from = Game.PointOf("Piece" + i).Value, to = PointOf(home(i));
+				Play.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x + 8, to.y - 6));
+			};
+			Assert.All(Enumerable.Range(0, 4), i => Assert.NotEqual(home(i).x, puzzle.transform.Find("Piece" + i).position.x));
+
+			dragHome(0);
+			Assert.Equal(home(0), puzzle.transform.Find("Piece0").position);
+			Vector3 loose = puzzle.transform.Find("Piece1").localPosition;
+			PressOutside();
+
+			puzzle = Open<PuzzleManager>("PuzzlePirate");
+			Assert.Equal(home(0), puzzle.transform.Find("Piece0").position);
+			Assert.Equal(loose, puzzle.transform.Find("Piece1").localPosition);
+			Vector2 placed = PointOf(home(0));
+			Play.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} 600 300", placed.x, placed.y));
+			Assert.Equal(home(0), puzzle.transform.Find("Piece0").position);
+
+			dragHome(1);
+			dragHome(2);
+			dragHome(3);
+			Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(home(i), puzzle.transform.Find("Piece" + i).position));
+			AssertWins(puzzle);
+		}
+
+		/// <summary>Watches the flowers light while the round's sequence is shown.</summary>
+		private static List<FlowerTile> WatchSequence(MemoryManager memory)
+		{
+			var seen = new List<FlowerTile>();
+			FlowerTile[] flowers = memory.GetComponentsInChildren<FlowerTile>();
+			FlowerTile[] lit = new FlowerTile[0];
+			for (int frame = 0; frame < (1.5f + 1.2f * (3 + memory.state)) * 60; frame++)
+			{
+				Play.Run("frames 1");
+				FlowerTile[] now = flowers.Where(f => f.renderer.enabled).ToArray();
+				seen.AddRange(now.Except(lit));
+				lit = now;
+			}
+			return seen;
+		}
+
+		private static void Repeat(List<FlowerTile> sequence)
+		{
+			foreach (FlowerTile flower in sequence) Play.Run("tap " + flower.name);
+			Play.Run("wait 0.7");
+		}
+
+		[Fact]
+		public void MemoryRoundsGrowByOneKeepTheRoundWhenClosedAndTheFifthWins()
+		{
+			Play.NewGame();
+			MemoryManager memory = Open<MemoryManager>("Memory2");
+			List<FlowerTile> first = WatchSequence(memory);
+			Assert.Equal(3, first.Count);
+			Repeat(first);
+			Assert.Equal(1, memory.state);
+			List<FlowerTile> second = WatchSequence(memory);
+			Assert.Equal(first.Select(f => f.name), second.Take(3).Select(f => f.name));
+			Assert.Equal(4, second.Count);
+
+			Repeat(new List<FlowerTile> { memory.GetComponentsInChildren<FlowerTile>().First(f => f != second[0]) });
+			Assert.Equal(1, memory.state);
+			Assert.Equal(second.Select(f => f.name), WatchSequence(memory).Select(f => f.name));
+			PressOutside();
+
+			memory = Open<MemoryManager>("Memory2");
+			Assert.Equal(1, memory.state);
+			for (int length = 4; length <= 7; length++)
+			{
+				List<FlowerTile> sequence = WatchSequence(memory);
+				Assert.Equal(length, sequence.Count);
+				Repeat(sequence);
+			}
+			Assert.Equal(5, memory.state);
+			AssertWins(memory);
+		}
+	}
+}
