@@ -1,6 +1,7 @@
 // The start: the location scenes. One builder serves every location name: the camera with its controls, the HUD and
 // its windows, the dialogs, the spawners, and under "Sprites" a display image and a layer-8 collider for each object
-// file of Locations/<location>/Objects/, plus the treasure and honeystone spawn areas.
+// file of Locations/<location>/Objects/, plus the treasure and honeystone spawn areas. The sprites lie behind the
+// challenges, which MiniGamesManager places at z 20, and behind the spawned pickups.
 using System;
 using System.IO;
 using System.Linq;
@@ -81,7 +82,7 @@ namespace Host
 		private static void SpawnArea(string name, Transform colliders, float x, float y)
 		{
 			GameObject area = Make(name, colliders);
-			area.transform.position = new Vector3(x, y, 15);
+			area.transform.position = new Vector3(x, y, 55);
 			Add<Sprite>(area, s => { s.width = 600; s.height = 200; });
 			Add<MeshRenderer>(area).sharedMaterial = new Material { mainTexture = Tex(name, 8, 8) };
 		}
@@ -154,7 +155,7 @@ namespace Host
 			for (int i = 0; i < objects.Length; i++)
 			{
 				float step = objects.Length > 1 ? (bounds.Right - bounds.Left + 800) / (objects.Length - 1) : 0;
-				var position = new Vector3(bounds.Left - 400 + i * step, 420, 10);
+				var position = new Vector3(bounds.Left - 400 + i * step, 420, 50);
 				GameObject image = Make("DisplayImage " + objects[i], sprites.transform);
 				image.transform.position = position;
 				image.transform.localScale = new Vector3(160, 160, 1);
