@@ -36,9 +36,7 @@ namespace Host
 		{
 			GameObject go = Make(name);
 			go.transform.position = new Vector3(0.5f, 0.5f, 1);
-			GUITexture texture = Add<GUITexture>(go, t => { t.texture = Tex("dark", 4, 4); t.color = new Color(0, 0, 0, 0.5f); });
-			go.SetActive(false);
-			return texture;
+			return Add<GUITexture>(go, t => { t.texture = Tex("dark", 4, 4); t.color = new Color(0, 0, 0, 0.5f); t.enabled = false; });
 		}
 
 		/// <summary>A HUD button: a GUITexture at the bottom of the screen with its caption as a child GUIText.</summary>

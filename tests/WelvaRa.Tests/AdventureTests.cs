@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using Host;
@@ -8,9 +9,17 @@ using Xunit;
 namespace WelvaRa.Tests
 {
 	/// <summary>The adventure (jobs 5 to 20) as a player plays it from "New game", through the host.</summary>
-	public class AdventureTests
+	public class AdventureTests : IDisposable
 	{
 		private static Player P { get { return GameContext.Player; } }
+
+		/// <summary>The HUD windows, the dialog and the context menu keep their state in statics, which outlive a test: closed here.</summary>
+		public void Dispose()
+		{
+			if (HUDMenu.isHUDWindowShown) Play.Run("click 1010 10", "wait 1");
+			DialogWindow.PushDialogInfo(null);
+			ContextMenu.Hide();
+		}
 
 		/// <summary>Drags the camera until the named object is on screen (as far as the bounds let it go).</summary>
 		private static void Pan(string name)
@@ -31,12 +40,22 @@ namespace WelvaRa.Tests
 			Play.Run("wait 5");
 			Pan(name);
 			Play.Run("tap " + name, "wait 1");
-			foreach (string text in texts) { string r = Play.Run("press " + text, "wait 1"); Assert.True(r == "", r + Play.Run("screen") + Play.Run("objects")); }
+			foreach (string text in texts) Assert.Equal("", Play.Run("press " + text, "wait 1"));
 		}
 
 		private static bool HudShows(string text) { return GuiRecord.Last.Any(e => e.Kind == "guitext" && e.Text == text); }
 
-		private static Spawn Step() { Play.Run("frames 30"); return null; }
+		/// <summary>Steps half seconds (a minute at most) until a spawner has put up a sparkle.</summary>
+		private static Spawn Sparkle()
+		{
+			for (int i = 0; i < 120; i++)
+			{
+				var spawn = (Spawn)UnityEngine.Object.FindObjectOfType(typeof(Spawn));
+				if (spawn != null) return spawn;
+				Play.Run("frames 30");
+			}
+			return null;
+		}
 
 		private static float CameraX { get { return Camera.main.transform.position.x; } }
 
@@ -67,7 +86,8 @@ namespace WelvaRa.Tests
 			Assert.Equal("The Red Carpet", Play.Scene);
 			Assert.False(GameContext.MusicManager.audio.isPlaying);
 			Talk("Doorman", "Talk");
-			Assert.Equal("Doorman Greeting 1", GameContext.VoiceoverManager.audioSource.clip.name);
+			// Muted lines are taken from the queue without playing.
+			Assert.Equal("Doorman Greeting 2", GameContext.VoiceoverManager.audioSource.clip.name);
 			Assert.False(GameContext.VoiceoverManager.audioSource.isPlaying);
 		}
 
@@ -152,7 +172,7 @@ namespace WelvaRa.Tests
 			Talk("Ticket Booth", "Buy three lucky dice (30 gold)", "Thank you.");
 			Assert.Equal(3, P.Inventory.GetItem("Lucky Dice").Count);
 			Assert.Equal(20, P.GoldCoins);
-			Assert.True(GameContext.MessageManager.isShown && Play.Shows("Lucky Dice"));
+			Assert.True(Play.Shows("Lucky Dice") && Play.Shows("New item in your inventory"));
 
 			Play.Run("wait 5", "tap InventoryButton", "wait 1");
 			Assert.True(Play.Shows("Lucky Dice") && Play.Shows("3"));
@@ -170,7 +190,7 @@ namespace WelvaRa.Tests
 			Assert.True(Play.Shows("You found a treasure!"));
 
 			Pan("Sprites/Colliders/Treasures");
-			for (int i = 0; i < 120 && GameObject.Find("Silver Coin") == null; i++) Play.Run("frames 30");
+			Assert.Equal("Silver Coin", Sparkle().name);
 			int gold = P.GoldCoins;
 			Play.Run("tap Silver Coin", "wait 1");
 			Assert.True(P.Treasures.HasCompletedCollection("Old Coins"));
@@ -194,12 +214,10 @@ namespace WelvaRa.Tests
 			Talk("Bear Keeper", "Adopt the bear", "Thank you.");
 			Talk("Bear Keeper", "Take a starter pouch", "Thank you.");
 			Assert.Equal(5, P.Inventory.GetItem("Honeystone Resin").Count);
-			Assert.True(Play.Shows("5 honeystone resin"));
+			Assert.True(Play.Shows("5 honeystone resin") && Play.Shows("Sells for 5 gold coins"));
 
 			Pan("Sprites/Colliders/Honeystones");
-			Spawn stone = null;
-			for (int i = 0; i < 120 && stone == null; i++) stone = (Spawn)UnityEngine.Object.FindObjectOfType(typeof(Spawn)) ?? Step();
-			Play.Run("tap " + stone.name, "wait 1");
+			Play.Run("tap " + Sparkle().name, "wait 1");
 			Assert.Equal(3, P.PlayerHoneystonesSkill);
 			Assert.True(Play.Shows("You found a honeystone!"));
 
