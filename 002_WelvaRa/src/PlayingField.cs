@@ -184,7 +184,8 @@ public class PlayingField : MonoBehaviour
     }
 	
 	/// <summary>
-	/// Ends the game once no move is possible and the board is full and still. Then it refills
+	/// Ends the game once no move is possible and the board is full and still, with no line left to
+	/// clear (a swap or fall ending after this frame's clears can leave one). Then it refills
 	/// empty cells and starts the fall for any cells that need to drop.
 	/// </summary>
 	private IEnumerator GetList()
@@ -193,7 +194,7 @@ public class PlayingField : MonoBehaviour
 		// The one-frame wait lets this frame's clears and swap flags settle before the end-of-game
 		// test reads them.
 		yield return null;
-	    if (!moveDownAnimationPlaying && !isSwaping && !matrix.IsHasCombinations() && !matrix.HasEmptyCells() && !isStoped)
+	    if (!moveDownAnimationPlaying && !isSwaping && !matrix.IsHasCombinations() && matrix.FindLines().Count == 0 && !matrix.HasEmptyCells() && !isStoped)
 	    {
 	        isStoped = true;
             StartCoroutine(CloseGame());

@@ -18,6 +18,8 @@ namespace WelvaRa.Tests
 		private static void Open(bool grid, string timed, string seconds, string from = null)
 		{
 			Play.Boot(Play.NewPrefs(), 0, grid);
+			// A new program starts with no result dialog up; these flags are static, so clear what an earlier test left.
+			PlayingField.showEndGamePopup = GoldRush.showEndGamePopup = false;
 			Play.Run("press English", "press New game", "type Ann", "press Ok", "wait 6");
 			if (from != null)
 			{
@@ -191,7 +193,6 @@ namespace WelvaRa.Tests
 			Open(false, "false", "0");
 			PlayUntil(false, () => Play.Shows("No more combinations"), 300);
 			WaitFor("No more combinations", 3);
-			Play.Run("wait 2");
 			var board = Board(false, true);
 			Assert.Null(FindMove(board, true));
 			Assert.False(HasLine(board));
