@@ -148,7 +148,7 @@ namespace Host
 		private static string Objects()
 		{
 			var b = new StringBuilder();
-			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>())
+			foreach (GameObject go in Engine.SceneObjects())
 			{
 				b.AppendFormat(CultureInfo.InvariantCulture, "{0} tag={1} layer={2} active={3} pos={4}\n", Path(go.transform), go.tag, go.layer, go.activeInHierarchy, go.transform.position);
 			}

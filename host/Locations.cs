@@ -3,6 +3,7 @@
 // file of Locations/<location>/Objects/, plus the treasure and honeystone spawn areas. The sprites lie behind the
 // challenges, which MiniGamesManager places at z 20, and behind the spawned pickups.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -88,8 +89,9 @@ namespace Host
 		private static void Location()
 		{
 			string location = Application.loadedLevelName;
-			KeyValuePair bounds = Bounds(location);
-			Camera camera = MainCamera(bounds.Left);
+			KeyValuePair<float, float> bounds;
+			if (!GameContext.LocationsBounds.TryGetValue(location, out bounds)) bounds = new KeyValuePair<float, float>(512, 512);
+			Camera camera = MainCamera(bounds.Key);
 			GameObject cam = camera.gameObject;
 			Add<CameraSetup>(cam);
 			Add<CameraBorders>(cam, b =>
@@ -150,10 +152,10 @@ namespace Host
 			GameObject sprites = Make("Sprites");
 			GameObject colliders = Make("Colliders", sprites.transform);
 			string[] objects = ObjectNames(location);
+			float step = objects.Length > 1 ? (bounds.Value - bounds.Key + 800) / (objects.Length - 1) : 0;
 			for (int i = 0; i < objects.Length; i++)
 			{
-				float step = objects.Length > 1 ? (bounds.Right - bounds.Left + 800) / (objects.Length - 1) : 0;
-				var position = new Vector3(bounds.Left - 400 + i * step, 420, 50);
+				var position = new Vector3(bounds.Key - 400 + i * step, 420, 50);
 				GameObject image = Make("DisplayImage " + objects[i], sprites.transform);
 				image.transform.position = position;
 				image.transform.localScale = new Vector3(160, 160, 1);
@@ -165,19 +167,8 @@ namespace Host
 				Add<MeshRenderer>(collider).sharedMaterial = new Material { mainTexture = Tex(objects[i]) };
 				Add<MeshCollider>(collider);
 			}
-			SpawnArea("Treasures", colliders.transform, (bounds.Left + bounds.Right) / 2, 250);
-			SpawnArea("Honeystones", colliders.transform, (bounds.Left + bounds.Right) / 2, 250);
-		}
-
-		private struct KeyValuePair
-		{
-			public float Left, Right;
-		}
-
-		private static KeyValuePair Bounds(string location)
-		{
-			System.Collections.Generic.KeyValuePair<float, float> b;
-			return GameContext.LocationsBounds.TryGetValue(location, out b) ? new KeyValuePair { Left = b.Key, Right = b.Value } : new KeyValuePair { Left = 512, Right = 512 };
+			SpawnArea("Treasures", colliders.transform, (bounds.Key + bounds.Value) / 2, 250);
+			SpawnArea("Honeystones", colliders.transform, (bounds.Key + bounds.Value) / 2, 250);
 		}
 	}
 }

@@ -150,32 +150,22 @@ namespace UnityEngine
 
 	public class Font : Object { }
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Material : Object
 	{
 		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public Material() { color = Color.white; }
 
-		public Material(Shader shader) : this() { this.shader = shader; }
-
 		public Material(Material source) : this()
 		{
 			name = source.name;
 			color = source.color;
 			mainTexture = source.mainTexture;
-			shader = source.shader;
 		}
 
 		public Color color { get; set; }
 		public Texture mainTexture { get; set; }
-		public Shader shader { get; set; }
 		public void SetFloat(string property, float value) { floats[property] = value; }
-		public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0; }
 	}
 
 	public class Mesh : Object
@@ -252,8 +242,6 @@ namespace UnityEngine
 				return Physics.WorldBounds(transform, mesh.bounds);
 			}
 		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -264,11 +252,8 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public float minSize { get; set; }
 		public float maxSize { get; set; }
-		public float minEnergy { get; set; }
 		public float maxEnergy { get; set; }
 		public void Simulate(float deltaTime) { }
-		public void Emit() { }
-		public void ClearParticles() { }
 	}
 
 	public struct Keyframe

@@ -74,14 +74,13 @@ namespace UnityEngine.StandIn
 
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 
-		internal static bool LevelPending { get { return pendingLevel != null; } }
-
 		internal static void Register(GameObject go)
 		{
 			if (!go.isPrefab) objects.Add(go);
 		}
 
-		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
+		/// <summary>Every object of the scene, inactive ones included.</summary>
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 
 		internal static IEnumerable<GameObject> Hierarchy(GameObject root)
 		{

@@ -11,8 +11,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public enum HideFlags { None = 0, HideAndDontSave = 13 }
-
 	public partial class Object
 	{
 		private static int nextId;
@@ -22,11 +20,7 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID() { return instanceId; }
-
-		internal bool IsAlive { get { return !destroyed; } }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -118,8 +112,6 @@ namespace UnityEngine
 		public Transform transform { get { return transformValue; } }
 
 		public GameObject gameObject { get { return this; } }
-
-		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
 		{
@@ -230,8 +222,6 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -317,8 +307,6 @@ namespace UnityEngine
 		internal readonly List<Routine> routines = new List<Routine>();
 		internal readonly List<KeyValuePair<float, string>> invokes = new List<KeyValuePair<float, string>>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -350,8 +338,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName));
 		}
-
-		public void CancelInvoke() { invokes.Clear(); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

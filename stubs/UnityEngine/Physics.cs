@@ -13,9 +13,7 @@ namespace UnityEngine
 		public float orthographicSize = 384f;
 		public bool orthographic = true;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public Color backgroundColor = Color.black;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
@@ -51,12 +49,6 @@ namespace UnityEngine
 			Rect r = pixelRect;
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
 			return new Vector3(local.x / UnitsPerPixel + r.x + r.width / 2, local.y / UnitsPerPixel + r.y + r.height / 2, local.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 p)
-		{
-			Rect r = pixelRect;
-			return ScreenToWorldPoint(new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z));
 		}
 
 		public Ray ScreenPointToRay(Vector3 p)
@@ -330,7 +322,6 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; }
 
 		public bool isPlaying { get { return endTime >= 0 && (loop || Time.time < endTime); } }

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Step; } }
 		public static float fixedDeltaTime { get { return Step; } }
 		public static float fixedTime { get { return time; } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static int frameCount { get { return frames; } }
 		public static float timeScale { get; set; }
 
 		internal static void Advance() { frames++; }
@@ -56,7 +54,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
@@ -117,9 +114,6 @@ namespace UnityEngine
 				frameEvents.Add(new Event { type = EventType.KeyDown, keyCode = key, character = character, mousePosition = new Vector2(position.x, Screen.height - position.y) });
 			}));
 		}
-
-		/// <summary>True while queued input waits for a frame.</summary>
-		public static bool HasPending { get { return pending.Count > 0; } }
 
 		/// <summary>Applies one queued pointer change, or all queued keys, and gives the frame's GUI events.</summary>
 		internal static List<Event> BeginFrame()
@@ -211,12 +205,8 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { string v; return values.TryGetValue(key, out v) ? v.Substring(1) : defaultValue; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return values.TryGetValue(key, out v) && int.TryParse(v.Substring(1), out i) ? i : defaultValue; }
-		public static float GetFloat(string key) { string v; float f; return values.TryGetValue(key, out v) && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : 0f; }
 		public static void SetString(string key, string value) { values[key] = "s" + value; Save(); }
 		public static void SetInt(string key, int value) { values[key] = "i" + value; Save(); }
-		public static void SetFloat(string key, float value) { values[key] = "f" + value.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 
 		public static void Save()
 		{

@@ -63,8 +63,6 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale
 		{
 			get { return (object)parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
