@@ -150,7 +150,17 @@ namespace Host
 			var b = new StringBuilder();
 			foreach (GameObject go in Engine.SceneObjects())
 			{
-				b.AppendFormat(CultureInfo.InvariantCulture, "{0} tag={1} layer={2} active={3} pos={4}\n", Path(go.transform), go.tag, go.layer, go.activeInHierarchy, go.transform.position);
+				b.AppendFormat(CultureInfo.InvariantCulture, "{0} tag={1} layer={2} active={3} pos={4}", Path(go.transform), go.tag, go.layer, go.activeInHierarchy, go.transform.position);
+				Renderer r = go.GetComponent<Renderer>();
+				if (r != null) b.AppendFormat(CultureInfo.InvariantCulture, " renderer={0} material={1}", r.enabled ? "on" : "off", r.sharedMaterial == null ? "none" : r.sharedMaterial.name + " color=" + r.sharedMaterial.color);
+				MeshFilter f = go.GetComponent<MeshFilter>();
+				if (f != null && f.mesh != null && f.mesh.uv.Length > 0)
+				{
+					// The atlas cell the uvs show: column from the left, row from the top.
+					float u = f.mesh.uv.Min(p => p.x), v = f.mesh.uv.Max(p => p.y), w = f.mesh.uv.Max(p => p.x) - u, h = v - f.mesh.uv.Min(p => p.y);
+					b.AppendFormat(CultureInfo.InvariantCulture, " cell={0},{1} of {2}x{3}", Math.Round(u / w), Math.Round((1 - v) / h), Math.Round(1 / w), Math.Round(1 / h));
+				}
+				b.AppendLine();
 			}
 			return b.ToString();
 		}

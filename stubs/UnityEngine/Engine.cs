@@ -42,6 +42,7 @@ namespace UnityEngine.StandIn
 			GuiFrame.Reset();
 			QuitRequested = false;
 			Application.loadedLevelName = "";
+			AudioListener.volume = 1f;
 		}
 
 		public static T MakePrefab<T>(Func<T> build)

@@ -313,7 +313,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Nothing is heard; what plays is logged.</summary>
+	/// <summary>Nothing is heard; what plays is logged unless the listener's volume is 0.</summary>
 	public class AudioSource : Behaviour
 	{
 		private float endTime = -1;
@@ -330,7 +330,7 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			endTime = Time.time + clip.length;
-			Debug.Log("[audio] " + gameObject.name + " plays " + clip.name + (loop ? " (loop)" : ""));
+			if (AudioListener.volume > 0) Debug.Log("[audio] " + gameObject.name + " plays " + clip.name + (loop ? " (loop)" : ""));
 		}
 
 		public void Stop() { endTime = -1; }
@@ -340,11 +340,11 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
 			if (oneShot == null) return;
-			Debug.Log("[audio] " + gameObject.name + " plays one shot " + oneShot.name);
+			if (AudioListener.volume > 0) Debug.Log("[audio] " + gameObject.name + " plays one shot " + oneShot.name);
 		}
 	}
 
-	/// <summary>The listener; its volume is kept, nothing is heard.</summary>
+	/// <summary>The listener; at volume 0 nothing is heard, so nothing is logged as playing.</summary>
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
