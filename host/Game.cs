@@ -1,4 +1,4 @@
-// The start: the host's commands (design.md, "The host"), run against the engine stand-in.
+// The start: the host's commands (listed in README.md), run against the engine stand-in.
 using System;
 using System.Globalization;
 using System.Linq;
