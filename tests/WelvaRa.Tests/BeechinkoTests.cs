@@ -136,13 +136,17 @@ namespace WelvaRa.Tests
 		{
 			Open();
 			Assert.True(GameContext.MiniGamesManager.isMiniGameOpened);
+			Assert.True(Until(() => GlobalData.BallsLeft > 0, 15));
+			int score = GlobalData.Score;
 			Play.Run("tap Exit");
 			Assert.True(ExitBeechinko.showEndGamePopup);
-			Assert.True(Play.Shows("Your score: 0"));
+			Assert.True(Play.Shows("Your score: " + score));
 
-			Play.Run("send Manager AddPoints 10", "click 1010 750", "wait 1");
-			Assert.Equal(0, GlobalData.Score);
-			Assert.Equal(0, GlobalData.BallsFired);
+			// The ball still flies through the pins and the target, but their points are not added; auto fire waits.
+			Play.Run("send Manager Fire 99", "click 1010 750", "wait 1");
+			Assert.Equal(score, GlobalData.Score);
+			Assert.Equal(1, GlobalData.BallsFired);
+			Assert.Equal(3, Wheel.SpinsLeft);
 
 			Play.Run("press Ok", "wait 3");
 			Assert.Equal("The Games Hall", Play.Scene);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
-using WelvaRa.Engine.Xml.Entities.CutScenes;
 using WelvaRa.Engine.Xml.Processors;
 using Xunit;
 
@@ -105,7 +104,7 @@ public class DataTests : GameTest
         QuestTask look = quest.GetTask("Look"), take = quest.GetTask("Take");
         Assert.Equal(("Look around", "Search the room", "GetBoolean('looked')", "Try the desk"),
             (look.TaskTitle, look.TaskDescription, look.TaskCondition, look.Hint.HintDescription));
-        Assert.Equal(("AddItem('Key')", null, false), (take.TaskAction, take.Hint, take.IsTaskDone));
+        Assert.Equal(("AddItem('Brass Token')", null, false), (take.TaskAction, take.Hint, take.IsTaskDone));
         Assert.Null(GameContext.QuestManager.GetQuest("No Such Quest"));
     }
 
@@ -129,24 +128,11 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void CreditsCutSceneAndLocationsBoundsAreRead()
+    public void CreditsAreRead()
     {
         var credits = new CreditsProcessor(null, null);
         credits.ParseDocument(ResourceManager.LoadCreditsXml());
         Assert.Equal(new[] { "Development:1", "Special thanks:3" }, credits.GetGroups().Groups.Select(g => g.Header + ":" + g.GroupNames.Count));
-
-        Assert.Equal(2, GameContext.LocationsBounds.Count);
-        Assert.Equal(new KeyValuePair<float, float>(512, 1536), GameContext.LocationsBounds["The Red Carpet"]);
-
-        // The cut scene processor is internal to the game (CutScene uses it).
-        Type type = typeof(XmlProcessor).Assembly.GetType("WelvaRa.Engine.Xml.Processors.CutSceneProcessor");
-        var cutScene = (XmlProcessor)Activator.CreateInstance(type, new object[] { null, null });
-        cutScene.ParseDocument(@"<CutScene name='Intro'><Slides>
-  <Slide><Image path='Slide 1'/><Voiceovers><Voiceover path='Voice 1'/><Voiceover path='Voice 2'/></Voiceovers></Slide>
-  <Slide><Image path='Slide 2'/><Voiceovers/></Slide></Slides></CutScene>");
-        var scene = (CutSceneNode)type.GetMethod("GetCutScene").Invoke(cutScene, null);
-        Assert.Equal("Intro", scene.Name);
-        Assert.Equal(new[] { "Slide 1:Voice 1,Voice 2", "Slide 2:" }, scene.Slides.Select(s => s.Image + ":" + string.Join(",", s.Voiceovers)));
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 using WelvaRa.Engine.Xml;
@@ -15,7 +16,7 @@ public abstract class GameTest : IDisposable
   <Reward action=""AddGold(50); AddAchievement('First Steps')"">50 gold coins</Reward>
   <Tasks>
     <Task name='Look' condition=""GetBoolean('looked')""><Title>Look around</Title><Description>Search the room</Description><Hint><Description>Try the desk</Description></Hint></Task>
-    <Task name='Take' action=""AddItem('Key')""><Title>Take it</Title><Description>Take the key</Description></Task>
+    <Task name='Take' action=""AddItem('Brass Token')""><Title>Take it</Title><Description>Take the key</Description></Task>
   </Tasks>
 </Quest>";
 
@@ -47,17 +48,20 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.UseFile(null);
         Localization.SetLocalization(Localization.Languages.En);
         PlayerPrefs.UseFile(null);
-        GameContext.MiniGamesManager = new GameObject("MiniGamesManager").AddComponent<MiniGamesManager>();
-        // Popups, sounds and messages need the GUI managers and art of later issues; the game
-        // leaves them out while a saved game loads.
-        PlayerPrefsManager.IsLoadingState = true;
+        // The game's services and interface sounds, as a location scene makes them.
+        Engine.Build(() =>
+        {
+            Scenes.Singletons();
+            GameObject sounds = Scenes.Make("InterfaceSoundManager");
+            sounds.AddComponent<MultiChannelAudioSource>().maxAudioSouresCount = 4;
+            sounds.AddComponent<InterfaceSoundManager>();
+        });
         GameContext.Player = new Player();
         GameContext.Player.ClearAllSettings();
     }
 
     public void Dispose()
     {
-        PlayerPrefsManager.IsLoadingState = false;
         PlayerPrefs.UseFile(null);
         Engine.Reset();
     }
