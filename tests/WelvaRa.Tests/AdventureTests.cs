@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WelvaRa.Tests
 {
-	/// <summary>The adventure (jobs 5 to 20) as a player plays it from "New game", through the host.</summary>
+	/// <summary>The adventure (locations, dialogs, quests, items, treasures, honeystones, cut scene, saving) as a player plays it from "New game", through the host.</summary>
 	public class AdventureTests : IDisposable
 	{
 		private static Player P { get { return GameContext.Player; } }

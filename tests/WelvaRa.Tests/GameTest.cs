@@ -7,7 +7,7 @@ using WelvaRa.Engine.Xml;
 
 /// <summary>
 /// Starts each test on a fresh player, with the data read from a copy of Resources that also holds
-/// two quests (the quest files come with the locations issue), and leaves the engine empty after.
+/// two test quests of its own, and leaves the engine empty after.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
