@@ -8,10 +8,6 @@ public static class Constants
 	/// </summary>
 	public enum SceneName
 	{
-		Loading,
-		Splash,
-		MainMenu,
-		Slots,
-		Beechinko
+		MainMenu
 	}
 }

@@ -96,13 +96,10 @@ public class Matrix
   /// </summary>
   /// <param name="first">Tile</param>
   /// <param name="second">Another tile</param>
-  /// <returns><c>True</c> if the tiles were neighbours and changed places</returns>
-  public bool TrySwapTiles(Cell first, Cell second) {
-    if (!first.IsNearWith(second)) return false;
+  public void TrySwapTiles(Cell first, Cell second) {
     first.SwapWith(ref second);
     matrix [first.Column, first.Row] = first;
     matrix [second.Column, second.Row] = second;
-    return true;
   }
 
   /// <summary>

@@ -44,11 +44,6 @@ public class MemoryManager : BaseChallengeGame
 			flower.renderer.enabled = false;
 		}
 		
-		// A finished challenge opened again starts anew.
-		if (state >= rounds)
-		{
-			state = 0;
-		}
 		// Only the round is saved, so a restored round gets a new sequence of its length.
 		for (int i = 0; i < startLength + state; ++i)
 		{

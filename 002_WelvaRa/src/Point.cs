@@ -1,9 +1,7 @@
-using System;
-
 /// <summary>
 /// A cell of the Match 3 grid; equal by value, so it serves as a list element and a dictionary key.
 /// </summary>
-public struct Point : IEquatable<Point>
+public struct Point
 {
     public Point(int x, int y) : this()
     {
@@ -11,27 +9,7 @@ public struct Point : IEquatable<Point>
         Y = y;
     }
 
-    public int X { get; set; }
+    public int X { get; }
 
-    public int Y { get; set; }
-
-    public bool Equals(Point other)
-    {
-        return X == other.X && Y == other.Y;
-    }
-
-    public override bool Equals(object obj)
-    {
-        return obj is Point && Equals((Point)obj);
-    }
-
-    public override int GetHashCode()
-    {
-        return X * 397 ^ Y;
-    }
-
-    public override string ToString()
-    {
-        return string.Format("({0}, {1})", X, Y);
-    }
+    public int Y { get; }
 }

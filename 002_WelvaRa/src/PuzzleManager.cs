@@ -50,9 +50,8 @@ public class PuzzleManager : BaseChallengeGame
 			homePositions[i] = pieces[i].localPosition;
 		}
 		
-		// A saved state replaces the scatter, unless every piece in it is home: a finished puzzle
-		// opened again starts anew.
-		if (state != null && state.Exists(s => !s.isHome))
+		// A saved state replaces the scatter.
+		if (state != null)
 		{
 			LoadState(state);
 		}

@@ -1,5 +1,6 @@
 // Stand-in for the Sprite Manager 2 plugin (shared with EZ GUI): the sprite components the game calls.
-// Nothing is drawn: a sprite keeps its size, and an animation counts as playing for a fixed short time.
+// Nothing is drawn: a sprite keeps its size. For want of animation data (frames, frame rates), every animation
+// plays for a fixed 0.5 s and PlayAnim ignores which animation it is given.
 using UnityEngine;
 
 /// <summary>The base of every sprite and control: its size in world units and the messages the game's subclasses override.</summary>

@@ -11,13 +11,8 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		linear,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart,
-		easeInQuint, easeOutQuint, easeInOutQuint,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInCirc, easeOutCirc, easeInOutCirc
+		easeInQuart,
+		easeOutExpo
 	}
 
 	private enum Kind { Value, MoveTo, MoveBy, ScaleTo, ScaleBy }
@@ -329,38 +324,10 @@ public class iTween : MonoBehaviour
 	{
 		switch (type)
 		{
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return 1 - (1 - t) * (1 - t);
-			case EaseType.easeInOutQuad: return InOut(t, 2);
-			case EaseType.easeInCubic: return Mathf.Pow(t, 3);
-			case EaseType.easeOutCubic: return 1 - Mathf.Pow(1 - t, 3);
-			case EaseType.easeInOutCubic: return InOut(t, 3);
 			case EaseType.easeInQuart: return Mathf.Pow(t, 4);
-			case EaseType.easeOutQuart: return 1 - Mathf.Pow(1 - t, 4);
-			case EaseType.easeInOutQuart: return InOut(t, 4);
-			case EaseType.easeInQuint: return Mathf.Pow(t, 5);
-			case EaseType.easeOutQuint: return 1 - Mathf.Pow(1 - t, 5);
-			case EaseType.easeInOutQuint: return InOut(t, 5);
-			case EaseType.easeInSine: return 1 - Mathf.Cos(t * Mathf.PI / 2);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2);
-			case EaseType.easeInOutSine: return (1 - Mathf.Cos(t * Mathf.PI)) / 2;
-			case EaseType.easeInExpo: return t <= 0 ? 0 : Mathf.Pow(2, 10 * (t - 1));
 			case EaseType.easeOutExpo: return t >= 1 ? 1 : 1 - Mathf.Pow(2, -10 * t);
-			case EaseType.easeInOutExpo:
-				if (t <= 0 || t >= 1) return t <= 0 ? 0 : 1;
-				return t < 0.5f ? Mathf.Pow(2, 20 * t - 10) / 2 : (2 - Mathf.Pow(2, -20 * t + 10)) / 2;
-			case EaseType.easeInCirc: return 1 - Mathf.Sqrt(1 - t * t);
-			case EaseType.easeOutCirc: return Mathf.Sqrt(1 - (t - 1) * (t - 1));
-			case EaseType.easeInOutCirc:
-				return t < 0.5f ? (1 - Mathf.Sqrt(1 - 4 * t * t)) / 2 : (1 + Mathf.Sqrt(1 - (2 - 2 * t) * (2 - 2 * t))) / 2;
 			default: return t;
 		}
-	}
-
-	/// <summary>Power p in for the first half, out for the second.</summary>
-	private static float InOut(float t, float p)
-	{
-		return t < 0.5f ? Mathf.Pow(2 * t, p) / 2 : 1 - Mathf.Pow(2 - 2 * t, p) / 2;
 	}
 
 	#endregion

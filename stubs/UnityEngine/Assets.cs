@@ -230,8 +230,6 @@ namespace UnityEngine
 			set { sharedMaterialValue = value; instanced = true; }
 		}
 
-		public Material[] materials { get { return new[] { material }; } }
-
 		/// <summary>The world box of the mesh (a unit quad when there is no mesh).</summary>
 		public Bounds bounds
 		{

@@ -402,7 +402,6 @@ namespace UnityEngine.StandIn
 				DestroyNow(go);
 			}
 			Application.loadedLevelName = name;
-			Application.loadedLevel = index;
 			Build(Scenes[index].Value);
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>()) Messages.Call(mb, "OnLevelWasLoaded", index, false);
 			Application.isLoadingLevel = false;

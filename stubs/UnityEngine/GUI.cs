@@ -63,17 +63,8 @@ namespace UnityEngine
 		{
 			name = "";
 			normal = new GUIStyleState();
-			hover = new GUIStyleState();
-			active = new GUIStyleState();
-			focused = new GUIStyleState();
-			onNormal = new GUIStyleState();
-			onHover = new GUIStyleState();
-			onActive = new GUIStyleState();
-			onFocused = new GUIStyleState();
 			padding = new RectOffset();
 			margin = new RectOffset();
-			border = new RectOffset();
-			overflow = new RectOffset();
 			stretchWidth = true;
 		}
 
@@ -81,17 +72,8 @@ namespace UnityEngine
 		{
 			name = other.name;
 			normal = other.normal.Copy();
-			hover = other.hover.Copy();
-			active = other.active.Copy();
-			focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy();
-			onHover = other.onHover.Copy();
-			onActive = other.onActive.Copy();
-			onFocused = other.onFocused.Copy();
 			padding = other.padding.Copy();
 			margin = other.margin.Copy();
-			border = other.border.Copy();
-			overflow = other.overflow.Copy();
 			font = other.font;
 			fontSize = other.fontSize;
 			fontStyle = other.fontStyle;
@@ -107,17 +89,8 @@ namespace UnityEngine
 
 		public string name { get; set; }
 		public GUIStyleState normal { get; set; }
-		public GUIStyleState hover { get; set; }
-		public GUIStyleState active { get; set; }
-		public GUIStyleState focused { get; set; }
-		public GUIStyleState onNormal { get; set; }
-		public GUIStyleState onHover { get; set; }
-		public GUIStyleState onActive { get; set; }
-		public GUIStyleState onFocused { get; set; }
 		public RectOffset padding { get; set; }
 		public RectOffset margin { get; set; }
-		public RectOffset border { get; set; }
-		public RectOffset overflow { get; set; }
 		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }

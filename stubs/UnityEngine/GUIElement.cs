@@ -4,8 +4,6 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-
 	public partial class GUIElement : Behaviour
 	{
 		/// <summary>Is a screen point (pixels, y up, as Input.mousePosition) inside the element?</summary>
@@ -76,8 +74,6 @@ namespace UnityEngine
 		public FontStyle fontStyle { get; set; }
 
 		public TextAnchor anchor { get; set; }
-
-		public TextAlignment alignment { get; set; }
 
 		public Vector2 pixelOffset { get; set; }
 

@@ -130,8 +130,6 @@ namespace UnityEngine
 
 		public void SetActiveRecursively(bool state) { Engine.SetActive(this, state, true); }
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		internal void Attach(Component component)
 		{
 			component.gameObjectValue = this;
@@ -155,11 +153,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return GetComponent(typeof(T)) as T; }
 
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-		}
-
 		public Component[] GetComponents(Type type)
 		{
 			return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
@@ -168,8 +161,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
 
 		public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>().FirstOrDefault(); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 
@@ -190,12 +181,6 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -220,15 +205,12 @@ namespace UnityEngine
 			return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 
@@ -244,35 +226,15 @@ namespace UnityEngine
 
 		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 
-		public bool CompareTag(string t) { return gameObjectValue.tag == t; }
-
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 
 		public T GetComponent<T>() where T : Component { return gameObjectValue.GetComponent<T>(); }
-
-		public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
-
-		public Component[] GetComponents(Type type) { return gameObjectValue.GetComponents(type); }
 
 		public T[] GetComponents<T>() where T : Component { return gameObjectValue.GetComponents<T>(); }
 
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectValue.GetComponentInChildren<T>(); }
 
-		public Component GetComponentInChildren(Type type) { return gameObjectValue.GetComponentInChildren(type); }
-
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObjectValue.GetComponentsInChildren<T>(); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-
-		public Component[] GetComponentsInChildren(Type type) { return gameObjectValue.GetComponentsInChildren(type, false); }
-
-		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { gameObjectValue.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, value, options); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, null, options); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -280,7 +242,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 384f;
-		public bool orthographic = true;
 		public float nearClipPlane = 0.3f;
 		public float depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
@@ -153,9 +152,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
@@ -165,8 +161,6 @@ namespace UnityEngine
 		}
 
 		public void AddTorque(float x, float y, float z, ForceMode mode) { angularVelocity += Change(new Vector3(x, y, z), mode); }
-
-		public void AddTorque(Vector3 torque) { angularVelocity += Change(torque, ForceMode.Force); }
 
 		private Vector3 Change(Vector3 v, ForceMode mode)
 		{
@@ -183,20 +177,14 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Vector2 textureCoord { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public static class Physics
@@ -257,7 +245,7 @@ namespace UnityEngine
 				Vector3 point = ray.GetPoint(d);
 				Bounds b = c.bounds;
 				Vector2 uv = new Vector2(b.size.x > 0 ? (point.x - b.min.x) / b.size.x : 0, b.size.y > 0 ? (point.y - b.min.y) / b.size.y : 0);
-				hits.Add(new RaycastHit { collider = c, point = point, distance = d, textureCoord = uv });
+				hits.Add(new RaycastHit { collider = c, distance = d, textureCoord = uv });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
@@ -271,17 +259,13 @@ namespace UnityEngine
 			return hits.Length > 0;
 		}
 
-		public static bool Raycast(Ray ray, float distance) { RaycastHit hit; return Raycast(ray, out hit, distance); }
-
 		/// <summary>Moves the rigidbodies one fixed step and sends OnCollisionEnter to both sides of each new contact.</summary>
 		internal static void Step(float dt)
 		{
 			List<Collider> colliders = Active().ToList();
 			foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
 			{
-				if (body.isKinematic) continue;
-				if (body.useGravity) body.velocity += gravity * dt;
-				if (body.drag > 0) body.velocity *= Math.Max(0, 1 - body.drag * dt);
+				body.velocity += gravity * dt;
 				body.transform.position += body.velocity * dt;
 				body.transform.Rotate(body.angularVelocity * (dt * Mathf.Rad2Deg));
 			}
@@ -296,9 +280,8 @@ namespace UnityEngine
 					if (now.Contains(reverse)) continue;
 					now.Add(pair);
 					if (touching.Contains(pair) || touching.Contains(reverse)) continue;
-					Vector3 relative = a.attachedRigidbody.velocity - (b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero);
-					Send(a.gameObject, new Collision { collider = b, relativeVelocity = relative });
-					Send(b.gameObject, new Collision { collider = a, relativeVelocity = relative });
+					Send(a.gameObject, new Collision { collider = b });
+					Send(b.gameObject, new Collision { collider = a });
 				}
 			}
 			touching.Clear();

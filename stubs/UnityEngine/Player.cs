@@ -17,11 +17,10 @@ namespace UnityEngine
 		public static float deltaTime { get { return Step; } }
 		public static float fixedDeltaTime { get { return Step; } }
 		public static float fixedTime { get { return time; } }
-		public static float timeScale { get; set; }
 
 		internal static void Advance() { frames++; }
 
-		internal static void Reset() { frames = 0; timeScale = 1; }
+		internal static void Reset() { frames = 0; }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, Mouse0 = 323 }
@@ -140,7 +139,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static bool isLoadingLevel { get; internal set; }
 		public static int targetFrameRate { get; set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }

@@ -31,8 +31,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform value) { parent = value; }
-
 		public void SetParent(Transform value, bool worldPositionStays)
 		{
 			if (worldPositionStays) parent = value;
@@ -61,14 +59,10 @@ namespace UnityEngine
 			set { localRotation = (object)parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale
 		{
 			get { return (object)parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
 		}
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
 

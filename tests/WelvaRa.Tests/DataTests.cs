@@ -45,8 +45,7 @@ public class DataTests : GameTest
     public void DialogMenuNodesAndTransitionsFollowTheirConditions()
     {
         var dialog = new DialogProcessor(new Statements(), new Logger());
-        // Text assets may start with a byte-order mark.
-        dialog.ParseDocument("\uFEFF" + Desk);
+        dialog.ParseDocument(Desk);
         Func<IEnumerable<string>> menu = () => dialog.GetMenu().Select(m => m.Text + ">" + m.Target);
 
         Assert.Equal("Old Desk", dialog.GetDisplayName());

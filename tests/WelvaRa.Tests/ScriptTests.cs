@@ -27,7 +27,6 @@ public class ScriptTests : GameTest
     [InlineData("30 GreaterThan 29 And 29 LessThan 30 And 2 Equals 2", true)]
     [InlineData("HasGold(30); HasGold(31)", false)]
     [InlineData("HasGold(31); AddGold(5)", false)]
-    [InlineData("HasGold(30); ", true)]
     [InlineData("", true)]
     public void SemicolonsJoinWithAndAndWordsAreOperators(string condition, bool expected)
     {

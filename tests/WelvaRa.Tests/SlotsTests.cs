@@ -90,7 +90,7 @@ namespace WelvaRa.Tests
 		}
 
 		[Fact]
-		public void ASpinIsRefusedWithoutALineOrWhenTheGoldCannotCoverTheStakeAndLinesAndBetStayDuringASpin()
+		public void ASpinIsRefusedWithoutALineOrWhenTheGoldCannotCoverTheStakeAndLinesStayDuringASpin()
 		{
 			OpenSlots("RemoveGold(45)");
 			LineButton[] lines = Lines();
@@ -109,7 +109,6 @@ namespace WelvaRa.Tests
 			Assert.True(SlotsManager.isSpinning);
 			Assert.True(Play.Shows("2"));
 			Tap(lines[2]);
-			Play.Run("tap ThisBetButton");
 			Assert.True(Play.Shows("1x3"));
 			Play.Run("wait 7");
 			Assert.False(SlotsManager.isSpinning);

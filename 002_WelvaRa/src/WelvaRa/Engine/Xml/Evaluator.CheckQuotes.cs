@@ -6,9 +6,8 @@ namespace WelvaRa.Engine.Xml
     public partial class Evaluator
     {
         /// <summary>
-        /// Joins again, with the ';', the pieces that the split cut inside a single-quoted string,
-        /// and leaves out pieces that are only white space. Example: "SetString('a', 'x" and " y')"
-        /// become "SetString('a', 'x; y')".
+        /// Joins again, with the ';', the pieces that the split cut inside a single-quoted string.
+        /// Example: "SetString('a', 'x" and " y')" become "SetString('a', 'x; y')".
         /// </summary>
         private string[] CheckQuotes(string[] statements)
         {
@@ -34,7 +33,7 @@ namespace WelvaRa.Engine.Xml
                 result.Add(current);
             }
 
-            return result.Where(s => s.Trim().Length > 0).ToArray();
+            return result.ToArray();
         }
     }
 }

@@ -133,8 +133,8 @@ namespace WelvaRa.Engine.Xml
                 statement = statement.Replace(this.replaceWhat[i], this.replaceWith[i]);
             }
 
-            // Fully empty pieces are dropped here; CheckQuotes joins the pieces cut inside a quoted
-            // string and drops whitespace-only ones, such as the text after a trailing "; ".
+            // Only fully empty pieces are dropped; a whitespace-only piece such as the text after
+            // a trailing "; " stays and is passed to NCalc.
             string[] statements = statement.Split(';').Where(s => !string.IsNullOrEmpty(s)).ToArray();
 
             return CheckQuotes(statements);

@@ -45,9 +45,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// <param name="text">The XML text.</param>
         public void ParseDocument(string text)
         {
-            // A text asset saved with a byte-order mark keeps it as the first character, which the
-            // parser rejects.
-            document = XDocument.Parse(text.TrimStart('\uFEFF'));
+            document = XDocument.Parse(text);
         }
 
         /// <summary>
