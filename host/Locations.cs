@@ -143,9 +143,7 @@ namespace Host
 			Add<DialogWindow>(Make("DialogWindow"), d => { d.skin = Skin(); d.windowWidth = 700; d.dialogWidth = 480; d.topDialogOffset = 20; d.frame = Tex("frame", 160, 160); d.dTex = Tex("dTex", 16, 16); });
 			GameObject voice = Make("VoiceoverManager");
 			Add<VoiceoverManager>(voice, v => v.audioSource = Add<AudioSource>(voice));
-			GameObject sounds = Make("InterfaceSoundManager");
-			Add<MultiChannelAudioSource>(sounds, m => m.maxAudioSouresCount = 4);
-			Add<InterfaceSoundManager>(sounds);
+			InterfaceSounds();
 			Add<TreasureSpawner>(Make("TreasureSpawner"), s => { s.spawn = true; s.spawnedObject = SpawnPrefab<TreasureSpawn>("TreasureSpawn"); });
 			Add<HoneystoneSpawner>(Make("HoneystoneSpawner"), s => { s.spawn = true; s.spawnedObject = SpawnPrefab<HoneystoneSpawn>("HoneystoneSpawn"); });
 

@@ -15,9 +15,7 @@ namespace Host
 			{
 				Add<CameraSetupMinigame>(MainCamera().gameObject);
 				Singletons();
-				GameObject sounds = Make("InterfaceSoundManager");
-				Add<MultiChannelAudioSource>(sounds, m => m.maxAudioSouresCount = 4);
-				Add<InterfaceSoundManager>(sounds);
+				InterfaceSounds();
 				if (match3Grid) GridBoard();
 				else Add<PlayingField>(Make("PlayingField"), FillPlayingField);
 				Add<ScoreManager>(Make("ScoreManager"), s => s.skin = Skin());

@@ -91,6 +91,14 @@ namespace Host
 			return Add<Camera>(go, c => c.orthographicSize = 384);
 		}
 
+		/// <summary>The interface sounds a scene plays through four channels.</summary>
+		public static InterfaceSoundManager InterfaceSounds()
+		{
+			GameObject sounds = Make("InterfaceSoundManager");
+			Add<MultiChannelAudioSource>(sounds, m => m.maxAudioSouresCount = 4);
+			return Add<InterfaceSoundManager>(sounds);
+		}
+
 		public static SingletonManager Singletons()
 		{
 			return Add<SingletonManager>(Make("SingletonManager"), s =>

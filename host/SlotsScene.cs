@@ -31,9 +31,7 @@ namespace Host
 		{
 			Add<CameraSetupMinigame>(MainCamera(0, 0).gameObject);
 			Singletons();
-			GameObject sounds = Make("InterfaceSoundManager");
-			Add<MultiChannelAudioSource>(sounds, m => m.maxAudioSouresCount = 4);
-			Add<InterfaceSoundManager>(sounds);
+			InterfaceSounds();
 
 			Add<SlotsManager>(Make("SlotsManager"), m =>
 			{

@@ -52,9 +52,7 @@ public abstract class GameTest : IDisposable
         Engine.Build(() =>
         {
             Scenes.Singletons();
-            GameObject sounds = Scenes.Make("InterfaceSoundManager");
-            sounds.AddComponent<MultiChannelAudioSource>().maxAudioSouresCount = 4;
-            sounds.AddComponent<InterfaceSoundManager>();
+            Scenes.InterfaceSounds();
         });
         GameContext.Player = new Player();
         GameContext.Player.ClearAllSettings();
