@@ -26,7 +26,8 @@ public class BaseChallengeGame : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (PointerControl.CheckPointerDown())
+        // Once a win has started its fireworks, a press outside no longer loses.
+        if (cw1 == null && PointerControl.CheckPointerDown())
         {
             // minigameBounds is in screen pixels and must be set by the subclass before the first
             // press.

@@ -13,7 +13,7 @@ public class CameraControl : MonoBehaviour
     public static bool wasZoomed;
     private Transform thisTransform;
     private Vector3 lastPos;
-    private int initTouchDist, initOrtoSize;
+    private int initTouchDist = -1, initOrtoSize;
     private Vector2 cameraBounds = new Vector2();
     private float zoomTime = 1f;
     Vector3 newDelta;
@@ -46,10 +46,11 @@ public class CameraControl : MonoBehaviour
                 wasZoomed = true;
                 int currentTouchDist = (int)Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                 // -1 marks "no pinch in progress"; the first two-finger frame records the starting
-                // finger distance.
+                // finger distance and zoom.
                 if (initTouchDist == -1)
                 {
                     initTouchDist = currentTouchDist;
+                    initOrtoSize = (int)Camera.main.orthographicSize;
                 }
 
 

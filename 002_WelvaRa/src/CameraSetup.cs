@@ -29,9 +29,9 @@ public class CameraSetup : MonoBehaviour
         else
         {
             Debug.LogWarning("Only one instance of CameraSetup script allowed. Destroying this one.");
-            // Only the component is destroyed, and Awake keeps going, so the statics below are
-            // still overwritten by this camera.
+            // Only the component is destroyed; the statics below stay the first camera's.
             Destroy(this);
+            return;
         }
         cam = camera;
         if (Application.loadedLevelName == Constants.SceneName.MainMenu.ToString())

@@ -30,6 +30,7 @@ public class CameraSetupMinigame : MonoBehaviour
         {
             Debug.LogWarning("Only one instance of CameraSetup script allowed. Destroying this one.");
             Destroy(this);
+            return;
         }
         cam = camera;
 

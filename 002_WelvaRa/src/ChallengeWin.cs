@@ -22,9 +22,9 @@ public class ChallengeWin : MonoBehaviour {
 		if(path.Length > 0)
 			transform.position = path[0];
 		
-		// Sums the segments between corners, skipping the last one; a segment counts only its x or
-		// its y change depending on whether x matches.
-		for(int i = 0; i < path.Length - 2; i++)
+		// Sums the segments between corners; a segment counts only its x or its y change depending
+		// on whether x matches.
+		for(int i = 0; i < path.Length - 1; i++)
 		{
 			if(path[i].x == path[i+1].x) {
 				lengthTotal += Mathf.Abs(path[i].y - path[i+1].y);

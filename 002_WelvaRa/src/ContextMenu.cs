@@ -35,7 +35,7 @@ public class ContextMenu : MonoBehaviour
     private static bool isShown = false;
     private static bool isJustStarted = true;
     /// <summary>
-    /// The menu opens only if the target yields at least one action; otherwise it stays as before.
+    /// The menu opens only if the target yields at least one action; otherwise it closes.
     /// isJustStarted forces the layout to be recomputed on the next OnGUI.
     /// </summary>
     public static void Show(InteractionObject target, Vector3 position)
@@ -46,6 +46,10 @@ public class ContextMenu : MonoBehaviour
         {
             isJustStarted = true;
             isShown = true;
+        }
+        else
+        {
+            Hide();
         }
     }
     

@@ -81,9 +81,10 @@ public class CreditsScroll : MonoBehaviour {
         
         for (int count = 0; count < pool.Count; count++)
         {
-            // The filled clones are copied again into a row spaced step apart, then the clones
-            // themselves are removed.
+            // The filled clones are copied again into a row spaced step apart and shown, then the
+            // clones themselves are removed.
             creditsObjects.Add((GameObject) Instantiate(pool[count], new Vector3(initialPoint.x + step * count, initialPoint.y, initialPoint.z), Quaternion.identity));
+            creditsObjects[count].SetActiveRecursively(true);
         }
 
         foreach (GameObject credit in pool)
@@ -103,7 +104,11 @@ public class CreditsScroll : MonoBehaviour {
 
     void CircuralScroll()
     {
-        // With no credits the list is empty and this indexing throws.
+        // With no credits there is nothing to scroll.
+        if (creditsObjects.Count == 0)
+        {
+            return;
+        }
         if (Camera.mainCamera.WorldToScreenPoint(creditsObjects[0].transform.position).x + step < 0)
         {
             // The first object, once a step past the left edge, moves one step after the last one
@@ -112,10 +117,10 @@ public class CreditsScroll : MonoBehaviour {
             creditsObjects.Add(creditsObjects[0]);
             creditsObjects.RemoveAt(0);
         }
-        else if (Camera.mainCamera.WorldToScreenPoint(creditsObjects[creditsObjects.Count-1].transform.position).x - step > Screen.width)
+        else if (Camera.mainCamera.WorldToScreenPoint(creditsObjects[0].transform.position).x - step > 0 && Camera.mainCamera.WorldToScreenPoint(creditsObjects[creditsObjects.Count-1].transform.position).x - step > Screen.width)
         {
-            // The opposite case keeps list order matching screen order when an object leaves the
-            // right edge.
+            // The opposite case fills a gap left of the first object with the last one, once that
+            // one is a step past the right edge, keeping list order matching screen order.
             creditsObjects[creditsObjects.Count - 1].transform.position = new Vector3(creditsObjects[0].transform.position.x - step, initialPoint.y, initialPoint.z);
             creditsObjects.Insert(0, creditsObjects[creditsObjects.Count - 1]);
             creditsObjects.RemoveAt(creditsObjects.Count - 1);

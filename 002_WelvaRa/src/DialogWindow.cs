@@ -114,8 +114,7 @@ public class DialogWindow : MonoBehaviour
             }
             else
             {
-                // Velocity fades linearly to zero over inertiaDuration. The stop check compares t
-                // against inertiaDuration, so with 0.5 it stops after 0.25 s of fade.
+                // Velocity fades linearly to zero over inertiaDuration, where t reaches 1.
                 if (scrollVelocity != 0.0f)
                 {
                     // slow down over time
@@ -124,7 +123,7 @@ public class DialogWindow : MonoBehaviour
                     scrollPostion.y += frameVelocity * Time.deltaTime;
 
                     // after N seconds, we've stopped
-                    if (t >= inertiaDuration)
+                    if (t >= 1)
                         scrollVelocity = 0.0f;
                 }
             }

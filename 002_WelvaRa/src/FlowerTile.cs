@@ -40,9 +40,9 @@ public class FlowerTile : MonoBehaviour
         // changes only this tile. That instance is put back after the loop.
         Material backupMat = _renderer.material;
 
-        // Starting from the current alpha means an already visible tile fades in faster. Note that
-        // t is in seconds while alpha is a fraction.
-        float t = _renderer.material.color.a;
+        // Starting from the current alpha means an already visible tile fades in faster; t is the
+        // time at which the fade would have reached that alpha.
+        float t = _renderer.material.color.a * time;
         while (t < time)
         {
             Color c = _renderer.material.color;

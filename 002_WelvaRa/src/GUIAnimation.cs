@@ -54,8 +54,8 @@ public class GUIAnimation : MonoBehaviour
         // The current frame to display expressed as an int
         int index = (int)(Time.time * framesPerSecond);
 
-        // Ensure that it never goes out of range
-        index = index % (columns * rows);
+        // Ensure that it never goes out of range or into the empty cells
+        index = index % totalCount;
 
         // pos.x holds the column uv position
         int pos_x = index % columns;
@@ -81,8 +81,8 @@ public class GUIAnimation : MonoBehaviour
         // The current frame to display expressed as an int
         int index = (int)(Time.time * framesPerSecond);
 
-        // Ensure that it never goes out of range
-        index = index % (columns * rows);
+        // Ensure that it never goes out of range or into the empty cells
+        index = index % totalCount;
 
         // pos.x holds the column uv position
         int pos_x = index % columns;

@@ -136,8 +136,9 @@ public class GoldRush : MonoBehaviour
                 {
                     GameContext.InterfaceSoundManager.PlaySound("Click");
                 }
-                // Without a win statement, no action runs and the minigame stays marked open.
-                if (!string.IsNullOrEmpty(GameContext.MiniGamesManager.winStatement))
+                // Without a minigame manager or a win statement, no action runs and the minigame stays
+                // marked open.
+                if (GameContext.MiniGamesManager != null && !string.IsNullOrEmpty(GameContext.MiniGamesManager.winStatement))
                 {
                     if (ScoreManager.Score >= 500)
                     {

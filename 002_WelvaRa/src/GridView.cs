@@ -85,7 +85,7 @@ public partial class GridView : PackedSprite
                 // 1.
                 SelectItem(field[firstItem.Coords.X][firstItem.Coords.Y - 1]);
             }
-            else if (mousePosition.y - itemPosition.y < -(10 + firstItem.width / 2) && Mathf.Abs(mousePosition.x - itemPosition.x) < Mathf.Abs(mousePosition.y - itemPosition.y) && firstItem.Coords.Y < field.Length - 1)
+            else if (mousePosition.y - itemPosition.y < -(10 + firstItem.height / 2) && Mathf.Abs(mousePosition.x - itemPosition.x) < Mathf.Abs(mousePosition.y - itemPosition.y) && firstItem.Coords.Y < field.Length - 1)
             {
                 SelectItem(field[firstItem.Coords.X][firstItem.Coords.Y + 1]);
             }
@@ -214,15 +214,12 @@ public partial class GridView : PackedSprite
             // Pulled to z -2 so the moving item draws over its neighbour during the swap.
             firstItem.transform.localPosition = new Vector3(firstItem.transform.localPosition.x, firstItem.transform.localPosition.y, -2);
 
-            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", new Vector3(secondItem.transform.position.x, secondItem.transform.position.y, firstItem.transform.position.z), "time", timeToSwap, "easetype ", "linear"));
-            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", new Vector3(firstItem.transform.position.x, firstItem.transform.position.y, secondItem.transform.position.z), "time", timeToSwap, "oncomplete", "OnSelectItemComplete", "oncompletetarget", gameObject, "easetype ", "linear"));
+            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", new Vector3(secondItem.transform.position.x, secondItem.transform.position.y, firstItem.transform.position.z), "time", timeToSwap, "easetype", "linear"));
+            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", new Vector3(firstItem.transform.position.x, firstItem.transform.position.y, secondItem.transform.position.z), "time", timeToSwap, "oncomplete", "OnSelectItemComplete", "oncompletetarget", gameObject, "easetype", "linear"));
 
             // The controller is told about the swap while the animation is still running; the
             // events it queues are handled only once the animation finishes.
             match3Controller.TrySwap(firstItem.Coords, secondItem.Coords);
-
-            // This starts a second pair of tweens on the same objects.
-            SwapItems(firstItem.Coords, secondItem.Coords);    
         }
         else
         {
@@ -253,6 +250,8 @@ public partial class GridView : PackedSprite
 
     protected void OnSelectItemComplete()
     {
+        (secondItem as Match3Item).Highlight(false);
+        (firstItem as Match3Item).Highlight(false);
         firstItem.transform.localPosition = new Vector3(firstItem.transform.localPosition.x, firstItem.transform.localPosition.y, -1);
         secondItem.transform.localPosition = new Vector3(secondItem.transform.localPosition.x, secondItem.transform.localPosition.y, -1);
 

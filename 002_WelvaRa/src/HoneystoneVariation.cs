@@ -62,6 +62,7 @@ public class HoneystoneVariation : IInventoryObject
 		set 
 		{
 			image = value;
+			imageLoaded = true;
 		}
 	}
 	

@@ -30,6 +30,7 @@ internal class HoneystonesGUI : MonoBehaviour
     private Vector2             pos;
 
     public static  int          honeystoneValue;
+    private bool                isFilling;
 
     public static  Rect         GetWindow
     {
@@ -85,9 +86,11 @@ internal class HoneystonesGUI : MonoBehaviour
             GUI.skin = skin;
             winRect = GUILayout.Window(71, winRect, ShowHoneystones, "", GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
 
-            // Starts a new coroutine on every OnGUI event, so several fill loops run together and
-            // the gauge rises faster than one step per 0.1 s.
-            StartCoroutine(IncreaseHoneystoneValue());
+            // One fill loop at a time, so the gauge rises one step per 0.1 s.
+            if (!isFilling)
+            {
+                StartCoroutine(IncreaseHoneystoneValue());
+            }
         }
     }
     
@@ -102,8 +105,8 @@ internal class HoneystonesGUI : MonoBehaviour
         var honeystoneValues = GameContext.Player.Honeystones.HoneystonesList.Values.GetEnumerator();
 
         GUILayout.BeginHorizontal();
-        // Opens a column on every multiple of 4 and closes it after the fourth entry. When the
-        // count is not a multiple of 4, the last column is left open.
+        // Opens a column on every multiple of 4 and closes it after the fourth entry or the last
+        // one.
         for (int counter = 0; counter < GameContext.Player.Honeystones.HoneystonesList.Count; counter++)
         {
             honeystoneValues.MoveNext();
@@ -130,7 +133,7 @@ internal class HoneystonesGUI : MonoBehaviour
             GUILayout.EndVertical();
             GUILayout.EndHorizontal();
 
-            if (counter % maxRowCount == maxRowCount - 1)
+            if (counter % maxRowCount == maxRowCount - 1 || counter == GameContext.Player.Honeystones.HoneystonesList.Count - 1)
             {
                 GUILayout.EndVertical();
             }
@@ -177,11 +180,13 @@ internal class HoneystonesGUI : MonoBehaviour
     {
         // Raises the shared value by one every 0.1 s until it reaches the count; CloseAll sets it
         // back to 0.
+        isFilling = true;
         while(honeystoneValue < honeystonesCount)
         {
             honeystoneValue++;
             yield return new WaitForSeconds(0.1f);
         }
+        isFilling = false;
 
     }
 }

@@ -35,11 +35,10 @@ public class Instructions : MonoBehaviour
             }
             if (PointerControl.CheckPointerUp())
             {
+                // Any release restores the texture; only one on the button opens the window.
+                thisTexture.texture = buttonTexture;
                 if (this.guiTexture.HitTest(new Vector2((Input.mousePosition.x - CameraSetupMinigame.left) / (((Screen.width - 2 * CameraSetupMinigame.left) / Screen.width)), Input.mousePosition.y)) && GameContext.FadeToBlack != null && !GameContext.FadeToBlack.IsInFade)
                 {
-                    thisTexture.texture = buttonTexture;
-                    // The texture is only restored when the release lands on the button, so a
-                    // release elsewhere leaves the pressed texture showing.
                     instructionsWindow.SetActive(true);
                 }
             }

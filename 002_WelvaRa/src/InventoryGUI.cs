@@ -57,7 +57,8 @@ public class InventoryGUI : MonoBehaviour
             Rect playerWinRect = new Rect(winRect.x, winRect.y, winRect.width, winRect.height);
             // Only a moving first touch inside the window scrolls; touches that begin outside are
             // ignored even if they slide in.
-            if (playerWinRect.Contains(activeTouch.position) && activeTouch.phase == TouchPhase.Moved)
+            // The touch y grows upward and the window's downward, so it is flipped for the test.
+            if (playerWinRect.Contains(new Vector2(activeTouch.position.x, Screen.height - activeTouch.position.y)) && activeTouch.phase == TouchPhase.Moved)
             {
                 // Touch delta y grows upward while the scroll view's y grows downward, so dragging
                 // up moves the content down.

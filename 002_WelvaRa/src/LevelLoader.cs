@@ -67,6 +67,7 @@ public class LevelLoader : MonoBehaviour {
 		}
 		else
 		{
+			PreviousLocationId = Application.loadedLevelName;
 			LoadLevel(levelName, wasLoaded);
 		}
 	}

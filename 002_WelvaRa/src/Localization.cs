@@ -17,7 +17,7 @@ public class Localization
 	/// English by default until SetLocalization or LoadSystemLanguage changes it.
 	/// </summary>
 	private static Languages currentLanguage = Languages.En;
-    static Dictionary<string, string> localizationText;
+    static Dictionary<string, string> localizationText = new Dictionary<string, string>();
 	
 	/// <summary>
 	/// Gets CurrentLanguage.

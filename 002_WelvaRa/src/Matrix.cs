@@ -43,8 +43,7 @@ public class Matrix
     rows = numRows;
     cols = numCols;
     pics = tiles;
-    // Sized [columns, rows]; FindLines indexes it as [r, c], which only matches this layout on
-    // square fields.
+    // Sized [columns, rows]; FindLines walks it as [r, c] with r running over the columns.
     matrix = new Cell[numCols,numRows];
     offset = matrixOffset;
     
@@ -134,16 +133,16 @@ public class Matrix
   /// <returns>Список линий</returns>
   public List<List<Cell>> FindLines() {
     lines.Clear();
-    for (int r = 0; r < rows; r++) {
-      for (int c = 0; c < cols; c++) {
+    for (int r = 0; r < cols; r++) {
+      for (int c = 0; c < rows; c++) {
         Cell current = matrix [r, c];
         List<Cell> line = new List<Cell> { current };
-        // Needs c + 2 inside the row; the three-equal test starts a run, and the while loop
+        // Needs c + 2 inside the column; the three-equal test starts a run, and the while loop
         // extends it while c advances.
-        if (c + 1 < cols - 1 && current.Type == matrix [r, (c + 1)].Type && current.Type == matrix [r, (c + 2)].Type) {
+        if (c + 1 < rows - 1 && current.Type == matrix [r, (c + 1)].Type && current.Type == matrix [r, (c + 2)].Type) {
           while (current.Type == matrix [r, (c + 1)].Type && current.Type != Cell.CellType.Empty && matrix[r, (c + 1)].Type != Cell.CellType.Empty) {
             line.Add (matrix [r, (c + 1)]);
-            if (c + 1 < cols - 1) {
+            if (c + 1 < rows - 1) {
               c += 1;
             }else{
               break;
@@ -157,13 +156,13 @@ public class Matrix
       }
     }
 
-    for (int c = 0; c < cols; c++) {
-      for (int r = 0; r < rows; r++) {
+    for (int c = 0; c < rows; c++) {
+      for (int r = 0; r < cols; r++) {
         Cell current = matrix [r, c];
         List<Cell> line = new List<Cell> { current };
         bool isFull = true;
-        if (r + 1 < rows - 1 && current.Type == matrix [(r + 1), c].Type && current.Type == matrix [(r + 2), c].Type) {
-          for (int k = c; k < cols; k++) {
+        if (r + 1 < cols - 1 && current.Type == matrix [(r + 1), c].Type && current.Type == matrix [(r + 2), c].Type) {
+          for (int k = c; k < rows; k++) {
             if (matrix [r, k].Type == Cell.CellType.Empty ||
                 matrix [r + 1, k].Type == Cell.CellType.Empty ||
                 matrix [r + 2, k].Type == Cell.CellType.Empty) {
@@ -175,7 +174,7 @@ public class Matrix
           if (isFull) {
             while (current.Type == matrix [(r + 1), c].Type && current.Type != Cell.CellType.Empty) {
               line.Add (matrix [(r + 1), c]);
-              if (r + 1 < rows - 1) {
+              if (r + 1 < cols - 1) {
                 r += 1;
               } else {
                 break;
@@ -205,7 +204,7 @@ public class Matrix
       for (int r = rows - 2; r >= 0; r--) {
         Cell current = matrix [c, r];
         for (int k = r; k >= 0; k--) {
-          if (matrix [ c, r + 1].Type == Cell.CellType.Empty && current.Type != Cell.CellType.Empty) {
+          if (matrix [ c, r + 1].Type == Cell.CellType.Empty && matrix [ c, k].Type != Cell.CellType.Empty && !list.Contains (matrix [ c, k])) {
             list.Add (matrix [ c, k]);
           }
         }

@@ -32,14 +32,15 @@ public class MessageBoxAdv
 		preservedColor = GUI.color;
 
 		GUI.color = info.color;
-        // The glow layer takes the animated alpha, while the tween colour supplies the tint.
-        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
+        // The glow layer takes the animated alpha, while the tween colour supplies the tint and
+        // the fade.
+        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha * info.color.a);
 		GUILayout.BeginArea(new Rect(info.positionRect.x - 20 * GUIManager.currentAspectRatioMultipler, info.positionRect.y - 20 * GUIManager.currentAspectRatioMultipler, info.positionRect.width + 40 * GUIManager.currentAspectRatioMultipler, info.positionRect.height + 40 * GUIManager.currentAspectRatioMultipler));
         GUILayout.Box(string.Empty, GUIManager.GenerateStyle(skin.GetStyle("glowBox")), GUILayout.Width(info.positionRect.width + 40 * GUIManager.currentAspectRatioMultipler), GUILayout.Height(info.positionRect.height + 40 * GUIManager.currentAspectRatioMultipler));
         GUILayout.EndArea();
 
-        // The frame and text are drawn at full alpha of the tint, so only the glow pulses.
-        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+        // The frame and text are drawn at the alpha of the tint, so only the glow pulses.
+        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, info.color.a);
         GUILayout.BeginArea(info.positionRect);
         GUILayout.Box(string.Empty, GUIManager.GenerateStyle(skin.GetStyle("box")), GUILayout.Width(info.positionRect.width), GUILayout.Height(info.positionRect.height));
 		GUILayout.EndArea();

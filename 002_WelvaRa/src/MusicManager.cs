@@ -113,6 +113,8 @@ public class MusicManager : MonoBehaviour {
 		{
 			audio.Play();
 		}
+		// A cut scene still shown gets its music back in the next Update.
+		cutSceneLoaded = false;
 	}	
 	#endregion
 }

@@ -383,7 +383,8 @@ public class Player
 
             if (tag == "<VRB_>")
             {
-                string[] result = line.Split(new[] { "<->" }, StringSplitOptions.RemoveEmptyEntries);
+                // Empty parts are kept, so a variable set to an empty string reads back as one.
+                string[] result = line.Split(new[] { "<->" }, StringSplitOptions.None);
 
                 // Add throws on a duplicate key. The dictionary is empty after ClearAllSettings,
                 // so only duplicates within the text itself can cause this.

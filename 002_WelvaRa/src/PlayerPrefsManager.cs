@@ -108,7 +108,7 @@ public class PlayerPrefsManager {
 		
 	public static void SaveStateForTesting(string name) {
 		PlayerPrefs.SetString(stateKey + name, GameContext.Player.GetPlayerState());
-		PlayerPrefs.SetString(locationKey + currentPlayerId, 
+		PlayerPrefs.SetString(locationKey + name, 
 			GameContext.LocationsManager.CurrentLocationId == mainMemu ?
 			startLocation + "<->" + startLocationPos :
 			GameContext.LocationsManager.CurrentLocationId + "<->" + Camera.mainCamera.transform.position.x);

@@ -433,6 +433,8 @@ public class PlayingField : MonoBehaviour
             c.a = Random.Range(0.5f, 7f);
             GUI.color = c;
             GUI.DrawTexture(lightTwoPos, lightTwo);
+            // The flicker alpha is not left on what is drawn after the lights.
+            GUI.color = new Color(c.r, c.g, c.b, 1f);
         }
         else if (gameTimer <= 0 && !timeLimited)
         {
@@ -468,9 +470,9 @@ public class PlayingField : MonoBehaviour
                 if (GameContext.InterfaceSoundManager != null)
                     GameContext.InterfaceSoundManager.PlaySound("Click");
 
-                // The story action runs, and the mini-game is marked closed, only when a win
-                // statement is set.
-                if (!string.IsNullOrEmpty(GameContext.MiniGamesManager.winStatement))
+                // The story action runs, and the mini-game is marked closed, only when a mini-games
+                // manager has a win statement set.
+                if (GameContext.MiniGamesManager != null && !string.IsNullOrEmpty(GameContext.MiniGamesManager.winStatement))
                 {
                     if (ScoreManager.Score >= 500)
                     {
@@ -531,11 +533,11 @@ public class PlayingField : MonoBehaviour
 
     private void InitTweening()
     {
-        // The two cells swap places on screen by crossing tweens; each tween calls
-        // OnTweenCompleted when it ends.
+        // The two cells swap places on screen by crossing tweens; the second one, ending with
+        // the first, calls OnTweenCompleted.
         iTween.ValueTo(gameObject, iTween.Hash("name", "moverPosition", "from", firstSelectedCell.Position,
                                                   "to", secondSelectedCell.Position,
-                                            "time", .5f, "easetype", iTween.EaseType.linear, "delay", 0f, "onupdate", "FirstRectUpdate", "oncomplete", "OnTweenCompleted"));
+                                            "time", .5f, "easetype", iTween.EaseType.linear, "delay", 0f, "onupdate", "FirstRectUpdate"));
         iTween.ValueTo(gameObject, iTween.Hash("name", "moverPosition", "from", secondSelectedCell.Position,
                                                   "to", firstSelectedCell.Position,
                                              "time", .5f, "easetype", iTween.EaseType.linear, "delay", 0f, "onupdate", "SecondRectUpdate", "oncomplete", "OnTweenCompleted"));
@@ -567,7 +569,7 @@ public class PlayingField : MonoBehaviour
     }
 
     /// <summary>
-    /// On a failed swap, the first completed tween starts the return. isSwaping clears only after
+    /// On a failed swap, the completed swap tween starts the return. isSwaping clears only after
     /// the return ends.
     /// </summary>
     private void OnTweenCompleted()

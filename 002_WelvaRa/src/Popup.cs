@@ -73,14 +73,19 @@ public class Popup : MonoBehaviour {
 		public void ShowPopup (string text) {
 				if (!GameContext.MiniGamesManager.isMiniGameOpened) {
 						tempStringQueue.Enqueue(text);
-						// Each request starts its own timer. Every timer removes the oldest shown
-						// text after showTime and hides the bubble once none remain.
+						// Each request starts its own timer, which runs once no fade is on. Every
+						// timer removes the oldest shown text after showTime and hides the bubble
+						// once none remain.
 						StartCoroutine("ShowPopupCoroutine", showTime);
 				}
 		}
 
 		private IEnumerator ShowPopupCoroutine (float time){
 				isShown = true;
+				// Texts wait for a fade to end before they show, so their time starts then.
+				while (GameContext.FadeToBlack.IsInFade) {
+						yield return null;
+				}
 				yield return new WaitForSeconds(time);
 				if (stringQueue.Count > 0) {
 						stringQueue.Dequeue();

@@ -358,7 +358,9 @@ public class Quests : IXMLQuest
                 // quest is no longer assigned.
                 if (CloseQuest(quest.SystemName))
                 {
+                    // The closed quest left the list, so the next one now stands at index i.
                     quests = GetAllAssignedQuests();
+                    i--;
                 }
                 else
                 {

@@ -67,9 +67,8 @@ public class QuestsGUI : MonoBehaviour {
         // list.
         currentQuests = selectedQuest >= 10000 ? completedQuests : activeQuests;
         realSelectedQuest = selectedQuest >= 10000 ? selectedQuest - 10000 : selectedQuest;
-        // realSelectedQuest is not range-checked, so selectedQuest must still fit the list after
-        // UpdateQuestList reloads it.
-        if (currentQuests.Length > 0) {
+        // A selection that no longer fits the reloaded list shows nothing selected.
+        if (realSelectedQuest < currentQuests.Length) {
             ParseTasksToArray(currentQuests[realSelectedQuest]);
             questReward = currentQuests[realSelectedQuest].RewardDescription;
         } else {
@@ -98,11 +97,12 @@ public class QuestsGUI : MonoBehaviour {
         // vertical one, and the split matches the 40/60 layout in ShowJournal.
         if (isShown && Input.touches.Length > 0) {
             Touch touch = Input.touches[0];
-            // Hit rects use the touch position directly, which Unity gives with its origin at the
-            // bottom-left, while winRect is in GUI space with its origin at the top-left.
+            // The touch position has its origin at the bottom-left, so its y is flipped into the GUI
+            // space of winRect, whose origin is at the top-left.
+            Vector2 guiPosition = new Vector2(touch.position.x, Screen.height - touch.position.y);
             Rect scrollQuestRect = new Rect(winRect.x, winRect.y, winRect.width * 0.4f, winRect.height);
             Rect scrollDescrRect = new Rect(winRect.x + winRect.width * 0.4f, winRect.y, winRect.width * 0.6f, winRect.height);
-            if (scrollQuestRect.Contains(touch.position)) {
+            if (scrollQuestRect.Contains(guiPosition)) {
                 switch (touch.phase) {
                     case TouchPhase.Began:
                         break;
@@ -117,7 +117,7 @@ public class QuestsGUI : MonoBehaviour {
                     default://Ended
                         break;
                 }
-            } else if (scrollDescrRect.Contains(touch.position)) {
+            } else if (scrollDescrRect.Contains(guiPosition)) {
                 switch (touch.phase) {
                     case TouchPhase.Began:
                         break;
@@ -209,8 +209,8 @@ public class QuestsGUI : MonoBehaviour {
         GUILayout.Space(15 * GUIManager.currentAspectRatioMultipler);
         GUILayout.BeginVertical();
         descriptionScroll = GUILayout.BeginScrollView(descriptionScroll);
-        // Empty state when the list being viewed has no quests.
-        if (currentQuests == null || currentQuests.Length <= 0) {
+        // Empty state when the list being viewed has no quests or not the selected one.
+        if (currentQuests == null || realSelectedQuest >= currentQuests.Length) {
             GUILayout.Label(Localization.GetValueByKey("QuestDetails"), GUIManager.GenerateStyle(skin.GetStyle("dialogTitle")));
             GUILayout.Label(Localization.GetValueByKey("NothingIsSelected"), GUIManager.GenerateStyle(skin.GetStyle("normalText")));
         } else {

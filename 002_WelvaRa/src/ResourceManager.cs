@@ -911,8 +911,8 @@ public class ResourceManager
 		
 	private static string GetShadowMaterialPath(string name, int size, string type)
 	{
-		// Sizes are not snapped here the way GetFontsPath snaps them, so a shadow material for
-		// size 13 is looked up under "_13pt". It will not sit next to the font loaded for size 13.
+		// Sizes are snapped as GetFontsPath snaps them, so the shadow material sits next to the font.
+		size = size == 12 ? 11 : size == 13 || size == 15 ? 14 : size == 17 || size == 19 ? 18 : size;
 		string text = string.Concat(new object[]
 					{
 						"Fonts/",

@@ -15,7 +15,8 @@ public class TilesBoard
 	}
 	
 	/// <summary>
-	/// Exchanges the world positions and the matrix slots named by each tile's x and y fields.
+	/// Exchanges the world positions, the matrix slots named by each tile's x and y fields, and
+	/// those fields.
 	/// </summary>
 	public void SwapTiles(Tile[,] tileMatrix, Tile tile1, Tile tile2)
 	{
@@ -28,6 +29,12 @@ public class TilesBoard
 		
 		tileMatrix[tile1.y, tile1.x] = tileMatrix[tile2.y, tile2.x];
 		tileMatrix[tile2.y, tile2.x] = thistemp;
+		
+		int tempX = tile1.x, tempY = tile1.y;
+		tile1.x = tile2.x;
+		tile1.y = tile2.y;
+		tile2.x = tempX;
+		tile2.y = tempY;
 		
 	}
 	

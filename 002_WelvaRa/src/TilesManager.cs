@@ -119,6 +119,8 @@ public class TilesManager : BaseChallengeGame{
 				Vector4 vec = _state[y, x];
 				tilesMatrix[y, x] = dictionary[(int)vec.w];
 				tilesMatrix[y, x].transform.localPosition = new Vector3(vec.x, vec.y, vec.z);
+				tilesMatrix[y, x].x = x;
+				tilesMatrix[y, x].y = y;
 			}
 		}
 	}

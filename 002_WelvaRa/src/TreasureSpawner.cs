@@ -29,7 +29,7 @@ public class TreasureSpawner : BaseSpawner
 	    TreasureCollection randomCollection = notCompletedCollections[Random.Range(0, notCompletedCollections.Count)];
 	    // Recheck before picking: a collection with no uncollected treasures would leave the next
 	    // list empty.
-	    if (randomCollection.Treasures.Count == 0 || randomCollection.IsCompleted) {
+	    if (randomCollection.Treasures.TrueForAll(t => t.IsCollectedByPlayer) || randomCollection.IsCompleted) {
 	      return string.Empty;
 	    }
 

@@ -79,6 +79,15 @@ public class Treasures : IXMLTreasures
             treasureCollections.Add(treasure.CollectionName, Chest.TreasuresCatalog.GetCollectionByName(treasure.CollectionName));
             treasureCollections[treasure.CollectionName].GetTreasureByName(treasure.Name).IsCollectedByPlayer = true;
             GameContext.Player.AddGold(treasure.GoldReward);
+
+            // A collection of one treasure is completed by its first find.
+            TreasureCollection added = treasureCollections[treasure.CollectionName];
+            if (added.CountOfCollectedTreasures() == added.Treasures.Count)
+            {
+                added.IsCompleted = true;
+
+                GameContext.Player.AddGold(added.CollectionReward);
+            }
         }
 
         // Runs after the gold is added, so quest conditions see the new gold and collection state.

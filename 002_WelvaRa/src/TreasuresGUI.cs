@@ -127,14 +127,14 @@ public class TreasuresGUI : MonoBehaviour
             else if (scrollVelocity != 0)
             {
                 // This is the fraction of inertiaDuration elapsed since release. Lerp clamps it to
-                // 0..1, so 0.25 s after release gives 0.5, which is half the speed.
+                // 0..1, so 0.25 s after release gives 0.5, which is half the speed; at 1 it stops.
                 float timeDiff = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 
                 float vel = Mathf.Lerp(scrollVelocity, 0, timeDiff);
 
                 listScroll.y += vel * Time.deltaTime;
 
-                if (timeDiff >= inertiaDuration)
+                if (timeDiff >= 1)
                 {
                     scrollVelocity = 0;
                 }

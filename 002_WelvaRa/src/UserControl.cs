@@ -110,10 +110,11 @@ public class UserControl : MonoBehaviour {
 
 			if (isInActiveArea && !ContextMenu.IsShown() && !HUDMenu.isHUDWindowShown && isTouched) {
 				Vector3 delta = lastPointerPosition - PointerControl.GetPointerPosition();
-                currentTotalOffset += Mathf.Abs(delta.x);
 				// Panning starts only after the pointer has moved more than minScroll from where
-				// the press began, so small jitter does not move the camera.
+				// the press began, so small jitter does not move the camera. Each move is counted
+				// once, as lastPointerPosition follows it.
 				if (Vector3.Distance(newDelta, PointerControl.GetPointerPosition() ) > minScroll) {
+					currentTotalOffset += Mathf.Abs(delta.x);
 					UserNavigate.MoveCamera(Camera.main, delta, sceneWidth, cameraMinSpeed, currentTotalOffset);
 					lastPointerPosition = PointerControl.GetPointerPosition();
 				}
@@ -134,13 +135,16 @@ public class UserControl : MonoBehaviour {
 			}
 			UserNavigate.UpdateCamera(Camera.main, sceneLimits, timeOfEase);
 		} else if (PointerControl.CheckPointerUp()) {
+			// A release while input is blocked ends the drag too.
+			isTouched = false;
+			isTouchCaptured = false;
 			lastPointerPosition = Vector3.zero;
 		}
 	}
 	
 	void LateUpdate() {
-		// A second finger cancels the current drag at the end of the frame.
-		if (Input.touchCount == 2) {
+		// A second finger, or more, cancels the current drag at the end of the frame.
+		if (Input.touchCount >= 2) {
 			isTouched = false;
 			lastPointerPosition = Vector3.zero;
 		}

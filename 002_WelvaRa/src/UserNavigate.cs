@@ -4,13 +4,12 @@ using System.Collections.Generic;
 
 public static class UserNavigate {
     /// <summary>
-    /// Orders raycast hits by the z position of the hit object, nearest to lowest z first;
-    /// differences under 1 truncate to zero and count as equal.
+    /// Orders raycast hits by the z position of the hit object, nearest to lowest z first.
     /// </summary>
     public class SortByOrder : IComparer  {
 		public 
 		int Compare(object x, object y) {   
-        	return (int)(((RaycastHit)x).collider.gameObject.transform.position.z - ((RaycastHit)y).collider.gameObject.transform.position.z);
+        	return ((RaycastHit)x).collider.gameObject.transform.position.z.CompareTo(((RaycastHit)y).collider.gameObject.transform.position.z);
     	}
 	}
 	public static GameObject targetObject;

@@ -380,6 +380,6 @@ public class InventoryItem : IInventoryObject
 
     public override string ToString()
     {
-        return "Image: " + ItemImage.ToString() + "Key: " + ItemKey.ToString() + " Action: " + ActionTag.ToString();
+        return "Image: " + ItemImage + "Key: " + ItemKey + " Action: " + ActionTag;
     }
 }

@@ -160,6 +160,9 @@ public class CutScene : MonoBehaviour
                     GameContext.InterfaceSoundManager.PlaySound("Click");
                 }
 
+                // A pause still waiting to advance is dropped, as the slide changes here.
+                StopAllCoroutines();
+                isPaused = false;
                 PlayPreviousSlide();
                 audioSource.Stop();
             }
@@ -180,7 +183,10 @@ public class CutScene : MonoBehaviour
                 Reset();
             }
 
-            // Marks a manual advance so PlayNextSlide skips the timed pause.
+            // Marks a manual advance so PlayNextSlide skips the timed pause; a pause still waiting
+            // to advance is dropped.
+            StopAllCoroutines();
+            isPaused = false;
             isSkipped = true;
             audioSource.Stop();
             StartCoroutine(PlayNextSlide());
@@ -193,8 +199,7 @@ public class CutScene : MonoBehaviour
 
         slidesList = new List<Scripts.Engine.Cut_Scene.Slide>();
 
-        // If the XML is empty or has no cut scene, the list stays empty but the window is still
-        // shown.
+        // If the XML is empty or has no cut scene, the list stays empty and nothing is shown.
         if (xmlData != string.Empty)
         {
             var processor = new CutSceneProcessor(null, null);
@@ -208,7 +213,7 @@ public class CutScene : MonoBehaviour
             }
         }
 
-        IsShown = true;
+        IsShown = slidesList.Count > 0;
         // Re-fetches the AudioSource here, overriding any inspector assignment.
         audioSource = (AudioSource)GetComponent(typeof(AudioSource));
     }

@@ -133,9 +133,8 @@ namespace WelvaRa.Engine.Xml
                 statement = statement.Replace(this.replaceWhat[i], this.replaceWith[i]);
             }
 
-            // Only fully empty pieces are dropped; a whitespace-only piece such as the text after
-            // a trailing "; " stays and is passed to NCalc.
-            string[] statements = statement.Split(';').Where(s => !string.IsNullOrEmpty(s)).ToArray();
+            // Empty and whitespace-only pieces, such as the text after a trailing "; ", are dropped.
+            string[] statements = statement.Split(';').Where(s => !string.IsNullOrWhiteSpace(s)).ToArray();
 
             return CheckQuotes(statements);
         }

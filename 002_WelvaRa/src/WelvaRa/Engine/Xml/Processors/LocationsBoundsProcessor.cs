@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using WelvaRa.Engine.Xml.Interfaces;
 
@@ -38,11 +39,12 @@ namespace WelvaRa.Engine.Xml.Processors
                 foreach (XElement n in locationsXml) {
                     // The pair holds leftBound as Key and rightBound as Value. For example,
                     // name="Hall" leftBound="-10" rightBound="25.5" gives ret["Hall"] = (-10,
-                    // 25.5). Convert.ToSingle parses with the current culture.
+                    // 25.5). The numbers are read with a dot as the decimal separator, whatever the
+                    // culture.
                     ret.Add(n.Attribute("name").Value, 
                             new KeyValuePair<float, float>(
-                                Convert.ToSingle(n.Attribute("leftBound").Value), 
-                                Convert.ToSingle(n.Attribute("rightBound").Value)));
+                                Convert.ToSingle(n.Attribute("leftBound").Value, CultureInfo.InvariantCulture), 
+                                Convert.ToSingle(n.Attribute("rightBound").Value, CultureInfo.InvariantCulture)));
                 }
             }
             catch (Exception ex) {
