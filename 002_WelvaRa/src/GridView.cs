@@ -211,11 +211,12 @@ public partial class GridView : PackedSprite
             secondItem = itemView;
             (secondItem as Match3Item).Highlight(true);
 
-            // Pulled to z -2 so the moving item draws over its neighbour during the swap.
+            // Pulled to z -2 so the moving item draws over its neighbour during the swap; its own
+            // tween, which holds that depth, ends the swap.
             firstItem.transform.localPosition = new Vector3(firstItem.transform.localPosition.x, firstItem.transform.localPosition.y, -2);
 
-            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", new Vector3(secondItem.transform.position.x, secondItem.transform.position.y, firstItem.transform.position.z), "time", timeToSwap, "easetype", "linear"));
-            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", new Vector3(firstItem.transform.position.x, firstItem.transform.position.y, secondItem.transform.position.z), "time", timeToSwap, "oncomplete", "OnSelectItemComplete", "oncompletetarget", gameObject, "easetype", "linear"));
+            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", new Vector3(secondItem.transform.position.x, secondItem.transform.position.y, firstItem.transform.position.z), "time", timeToSwap, "oncomplete", "OnSelectItemComplete", "oncompletetarget", gameObject, "easetype", "linear"));
+            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", new Vector3(firstItem.transform.position.x, firstItem.transform.position.y, secondItem.transform.position.z), "time", timeToSwap, "easetype", "linear"));
 
             // The controller is told about the swap while the animation is still running; the
             // events it queues are handled only once the animation finishes.

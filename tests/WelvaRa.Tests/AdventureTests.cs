@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
+using WelvaRa.Engine.Xml;
 using Xunit;
 
 namespace WelvaRa.Tests
@@ -42,6 +43,8 @@ namespace WelvaRa.Tests
 			Play.Run("tap " + name, "wait 1");
 			foreach (string text in texts) Assert.Equal("", Play.Run("press " + text, "wait 1"));
 		}
+
+		private static void Eval(string action) { new Evaluator(new Statements(), new Logger()).EvaluateAction(action); }
 
 		private static bool HudShows(string text) { return GuiRecord.Last.Any(e => e.Kind == "guitext" && e.Text == text); }
 
@@ -100,6 +103,19 @@ namespace WelvaRa.Tests
 			Assert.True(CameraX > 600);
 			for (int i = 0; i < 4; i++) Play.Run("drag 900 300 100 300", "wait 3");
 			Assert.InRange(CameraX, 1400, 1536);
+
+			// A drag released while a cut scene is up ends there: closing the cut scene moves nothing.
+			Input.QueuePointer(EventType.MouseDown, 500, 300);
+			Play.Run("frames 1");
+			Input.QueuePointer(EventType.MouseDrag, 400, 300);
+			Play.Run("wait 3");
+			Eval("PlayCutScene('Opening Night')");
+			Input.QueuePointer(EventType.MouseUp, 400, 300);
+			Play.Run("frames 1");
+			float x = CameraX;
+			Play.Run("press Next", "wait 0.5", "press Close", "wait 3");
+			Assert.InRange(CameraX, x - 50, x + 50);
+
 			for (int i = 0; i < 4; i++) Play.Run("drag 100 300 900 300", "wait 3");
 			Assert.InRange(CameraX, 512, 600);
 		}
@@ -108,7 +124,14 @@ namespace WelvaRa.Tests
 		public void TappingAnObjectListsItsMenuAndTheDialogRunsItsTransitionsAndVoiceovers()
 		{
 			Play.NewGame();
-			Talk("Doorman");
+			Play.Run("wait 5");
+			// A press held still a few pixels off is a tap.
+			Vector2 doorman = Game.PointOf("Collider Doorman (1)").Value;
+			Input.QueuePointer(EventType.MouseDown, doorman.x, doorman.y);
+			Input.QueuePointer(EventType.MouseDrag, doorman.x + 4, doorman.y);
+			Play.Run("frames 20");
+			Input.QueuePointer(EventType.MouseUp, doorman.x + 4, doorman.y);
+			Play.Run("wait 1");
 			Assert.Equal("Doorman", P.GetUserString("Last Spoke To"));
 			Assert.True(Play.Shows("Talk") && Play.Shows("Ask about the catacombs") && Play.Shows("Call the curator"));
 			Assert.False(Play.Shows("Light the lantern") || Play.Shows("Forget the tour"));
@@ -163,6 +186,21 @@ namespace WelvaRa.Tests
 			Assert.Equal(150, P.GoldCoins);
 			Assert.Equal("Newcomer", P.PlayerRank);
 			Assert.True(HudShows("Newcomer"));
+		}
+
+		[Fact]
+		public void JournalShowsNothingSelectedWhenTheSelectedQuestHasClosed()
+		{
+			Play.NewGame();
+			Eval("AssignQuest('Welcome Tour'); AssignQuest('Bear Care')");
+			// The last assigned quest is listed first.
+			Play.Run("wait 5", "tap QuestButton", "wait 1", "press A tour of the house", "wait 1");
+			Assert.True(Play.Shows("Get the map"));
+			Play.Run("tap QuestButton", "wait 1");
+
+			Eval("CloseQuest('Welcome Tour')");
+			Play.Run("wait 5", "tap QuestButton", "wait 1");
+			Assert.True(Play.Shows("Bear care") && Play.Shows("Nothing is selected"));
 		}
 
 		[Fact]
@@ -268,6 +306,19 @@ namespace WelvaRa.Tests
 			Assert.False(CutScene.IsShown);
 			Assert.False(Play.Shows("Slide 2"));
 			Assert.Equal("Red Carpet Theme", GameContext.MusicManager.audio.clip.name);
+
+			// Across a location change the cut scene keeps its music until it closes.
+			Eval("PlayCutScene('Opening Night'); GotoLocation('The Games Hall')");
+			Play.Run("wait 3");
+			Assert.Equal("The Games Hall", Play.Scene);
+			Assert.Equal("Cut Scenes Master", GameContext.MusicManager.audio.clip.name);
+			Play.Run("press Next", "wait 0.5", "press Close", "wait 1");
+			Assert.Equal("Games Hall Theme", GameContext.MusicManager.audio.clip.name);
+
+			// A cut scene with no slides is not shown.
+			Eval("PlayCutScene('No Such Scene')");
+			Play.Run("frames 5");
+			Assert.False(CutScene.IsShown);
 		}
 
 		[Fact]

@@ -42,14 +42,17 @@ namespace WelvaRa.Tests
 			Game.Click(p.x, p.y);
 		}
 
-		/// <summary>The fireworks run for 6 s, then the win statement pays and the challenge closes.</summary>
+		/// <summary>The fireworks run their path in 3 s and burst until 6 s, when the win statement pays and the challenge closes; a press outside meanwhile does not lose.</summary>
 		private static void AssertWins(BaseChallengeGame challenge)
 		{
 			int gold = Gold;
-			Play.Run("wait 3");
+			Play.Run("wait 3.25");
 			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType(typeof(ChallengeWin)).Length);
+			Assert.NotNull(GameObject.Find("Fireworks(Clone)"));
+			Play.Run("click 10 10", "frames 10");
 			Assert.Equal(gold, Gold);
-			Play.Run("wait 3.5");
+			Assert.True(GameContext.MiniGamesManager.isChallengeOpened);
+			Play.Run("wait 3");
 			Assert.Equal(gold + 50, Gold);
 			Assert.False(GameContext.MiniGamesManager.isChallengeOpened);
 			Assert.True(challenge == null);
@@ -119,6 +122,10 @@ namespace WelvaRa.Tests
 		{
 			Play.NewGame();
 			TilesManager tiles = Open<TilesManager>("TilesFauna");
+			// Slot i of the picture (5x5 tiles of 100x80 about the centre) is tile number i's place; the board holds each tile at its slot.
+			Func<int, Vector3> slot = i => new Vector3(i % 5 * 100 - 200, 160 - i / 5 * 80, -1);
+			Action<TilesManager> boardMatchesPlaces = m => Assert.All(Enumerable.Range(0, 25), i => Assert.True(Vector3.Distance(slot(i), m.tilesMatrix[i / 5, i % 5].transform.localPosition) < 1));
+			boardMatchesPlaces(tiles);
 			Tile a = tiles.tilesMatrix[0, 0], b = tiles.tilesMatrix[4, 4];
 			Vector3 pa = a.transform.position, pb = b.transform.position;
 			Play.Run("tap " + a.name);
@@ -126,19 +133,20 @@ namespace WelvaRa.Tests
 			Play.Run("tap " + b.name);
 			Assert.Equal(pb, a.transform.position);
 			Assert.Equal(pa, b.transform.position);
+			Play.Run("wait 1", "tap " + a.name, "tap " + tiles.tilesMatrix[0, 1].name);
+			boardMatchesPlaces(tiles);
 			Func<TilesManager, string> places = m => string.Join(" ", m.tilesMatrix.Cast<Tile>().OrderBy(t => t.number).Select(t => t.transform.localPosition));
 			string before = places(tiles);
 			PressOutside();
 
 			tiles = Open<TilesManager>("TilesFauna");
 			Assert.Equal(before, places(tiles));
-			// Slot i of the picture (5x5 tiles of 100x80 about the centre) is tile number i's place.
 			Tile[] board = tiles.tilesMatrix.Cast<Tile>().ToArray();
 			for (int i = 0; i < 25; i++)
 			{
-				Vector3 slot = new Vector3(i % 5 * 100 - 200, 160 - i / 5 * 80, -1);
-				Tile here = board.First(t => Vector3.Distance(t.transform.localPosition, slot) < 1);
+				Tile here = board.First(t => Vector3.Distance(t.transform.localPosition, slot(i)) < 1);
 				if (here.number != i) Play.Run("tap " + board.First(t => t.number == i).name, "tap " + here.name);
+				boardMatchesPlaces(tiles);
 			}
 			Assert.Equal(Enumerable.Range(0, 25), tiles.tilesMatrix.Cast<Tile>().Select(t => t.number));
 			AssertWins(tiles);

@@ -70,6 +70,23 @@ public class DataTests : GameTest
     }
 
     [Fact]
+    public void LocationBoundsAreReadWithADecimalDotInAnyCulture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var bounds = new LocationsBoundsProcessor(null, null);
+            bounds.ParseDocument("<LocationsBounds><Location name='Hall' leftBound='-10' rightBound='25.5'/></LocationsBounds>");
+            Assert.Equal(new KeyValuePair<float, float>(-10f, 25.5f), bounds.GetLocationsBound()["Hall"]);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void LocationEnterEventsExitsAndSpawnCategories()
     {
         var location = new LocationProcessor(new Statements(), new Logger());

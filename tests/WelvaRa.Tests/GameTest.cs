@@ -7,7 +7,7 @@ using WelvaRa.Engine.Xml;
 
 /// <summary>
 /// Starts each test on a fresh player, with the data read from a copy of Resources that also holds
-/// two test quests of its own, and leaves the engine empty after.
+/// three test quests of its own, and leaves the engine empty after.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -22,6 +22,8 @@ public abstract class GameTest : IDisposable
 
     private const string OpenDoor = "<Quest name='Open Door'><Reward>Nothing</Reward><Tasks><Task name='Unlock'/><Task name='Push'/></Tasks></Quest>";
 
+    private const string Peek = "<Quest name='Peek'><Reward>Nothing</Reward><Tasks><Task name='Look' condition=\"GetBoolean('looked')\"/></Tasks></Quest>";
+
     static GameTest()
     {
         string root = Path.Combine(Path.GetTempPath(), "welvara-tests-" + Guid.NewGuid().ToString("N"));
@@ -34,6 +36,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(Path.Combine(root, "Quests"));
         File.WriteAllText(Path.Combine(root, "Quests", "Find Key.xml"), FindKey);
         File.WriteAllText(Path.Combine(root, "Quests", "Open Door.xml"), OpenDoor);
+        File.WriteAllText(Path.Combine(root, "Quests", "Peek.xml"), Peek);
         Resources.Root = root;
         AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(root, true);
     }

@@ -129,11 +129,14 @@ namespace WelvaRa.Tests
 
 			var move = FindMove(before, true);
 			var swapped = new Dictionary<(int, int), string>(before) { [move[0]] = before[move[1]], [move[1]] = before[move[0]] };
-			Swap(grid, move);
+			// Dragged from the pair's second chip, which here moves and stays on the board.
+			Swap(grid, move.Reverse().ToArray());
 			Play.Run("wait 5");
 			var after = Board(grid, true);
 			Assert.False(HasLine(after));
 			Assert.True(ScoreManager.Score >= 15);
+			// The swapped chips are back at the board's depth.
+			if (grid) Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(Match3Item)), chip => Assert.Equal(-1, ((Match3Item)chip).transform.localPosition.z));
 			// The cells of the lines are cleared; in each column the tiles above them fall in order and new ones fill the top.
 			var cleared = swapped.Keys.Where(k => new[] { (1, 0), (0, 1) }.Any(d => Enumerable.Range(-2, 3).Any(s =>
 				Enumerable.Range(s, 3).All(i => swapped.TryGetValue((k.Item1 + d.Item1 * i, k.Item2 + d.Item2 * i), out string t) && t == swapped[k])))).ToList();
@@ -147,6 +150,29 @@ namespace WelvaRa.Tests
 					Assert.Equal(kept, Enumerable.Range(fresh, kept.Count).Select(r => after[(c, r)]).ToList());
 				}
 			}
+		}
+
+		[Fact]
+		public void PlayingFieldMatrixFindsLinesOnAFieldWiderThanHighAndDropsEachChipOnce()
+		{
+			Texture[] tiles = Array.ConvertAll(new[] { "Donkey", "Gun", "Nuggets", "Snake", "Tools" }, t => (Texture)new Texture2D(80, 80) { name = t });
+			var matrix = new Matrix(6, 8, tiles, new Rect(0, 0, 672, 504));
+			Cell[,] m = matrix.matrix;
+			Assert.Empty(matrix.FindLines());
+
+			// A row of three Washers on the bottom row and a column of three WCs.
+			for (int i = 0; i < 3; i++)
+			{
+				m[2 + i, 5].Type = Cell.CellType.Washer;
+				m[7, i].Type = Cell.CellType.WC;
+			}
+			var lines = matrix.FindLines().Select(l => string.Join(" ", l.Select(c => c.Column + "," + c.Row))).ToList();
+			Assert.Contains("2,5 3,5 4,5", lines);
+			Assert.Contains("7,0 7,1 7,2", lines);
+
+			// Two gaps in a column: each chip above the lower gap falls one row, listed once, bottom first.
+			m[0, 5].Type = m[0, 3].Type = Cell.CellType.Empty;
+			Assert.Equal(new[] { m[0, 4], m[0, 2], m[0, 1], m[0, 0] }, matrix.RecalculateMatrix());
 		}
 
 		[Theory]

@@ -11,7 +11,7 @@ public class SaveTests : GameTest
     [Fact]
     public void PlayerStateRoundTripsThroughItsText()
     {
-        Script.EvaluateAction("AddGold(42); SetString('name', 'Ann'); SetBoolean('door', true); AddItems('Lucky Dice', 3); AddResin(4); "
+        Script.EvaluateAction("AddGold(42); SetString('name', 'Ann'); SetString('nickname', ''); SetBoolean('door', true); AddItems('Lucky Dice', 3); AddResin(4); "
             + "AssignQuest('Open Door'); CloseQuest('Open Door'); AssignQuest('Find Key'); SetTaskCompleted('Find Key', 'Take', true); AddTreasure('Copper Coin'); "
             + "AddHoneystones('Regular Amber', 2); AddHoneystone('Cracked Moonstone'); RemoveHoneystone('Cracked Moonstone'); AddAchievement('First Steps')");
         int gold = GameContext.Player.GoldCoins;
@@ -70,6 +70,13 @@ public class SaveTests : GameTest
             Assert.Equal((25, 900f), (GameContext.Player.GoldCoins, PlayerPrefsManager.CameraPosition));
             PlayerPrefsManager.LoadState(0);
             Assert.Equal((10, 804f), (GameContext.Player.GoldCoins, PlayerPrefsManager.CameraPosition));
+
+            // A named state keeps its own location and leaves the slots' alone.
+            PlayerPrefsManager.SaveStateForTesting("test");
+            PlayerPrefsManager.LoadStateForTesting("test");
+            Assert.Equal(900f, PlayerPrefsManager.CameraPosition);
+            PlayerPrefsManager.LoadState(0);
+            Assert.Equal(804f, PlayerPrefsManager.CameraPosition);
         }
         finally
         {

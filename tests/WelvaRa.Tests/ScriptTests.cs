@@ -26,6 +26,7 @@ public class ScriptTests : GameTest
     [InlineData("HasGold(30); HasGold(31)", false)]
     [InlineData("HasGold(31); AddGold(5)", false)]
     [InlineData("", true)]
+    [InlineData("HasGold(30); ", true)]
     public void SemicolonsJoinWithAndAndWordsAreOperators(string condition, bool expected)
     {
         GameContext.Player.AddGold(30);
@@ -92,10 +93,10 @@ public class ScriptTests : GameTest
         Script.EvaluateAction("AssignQuest('Find Key'); SetTaskCompleted('Find Key', 'Take', true)");
         Assert.True(Holds("IsQuestAssigned('Find Key') And IsTaskCompleted('Find Key', 'Take') And HasItem('Brass Token'); Not IsTaskCompleted('Find Key', 'Look')"));
 
-        // The other task's condition now holds: the update completes it and closes the quest with its reward.
-        Script.EvaluateAction("SetBoolean('looked', true)");
+        // The other task's condition now holds: one update completes it and closes the quest with its reward, and another quest waiting on it too.
+        Script.EvaluateAction("AssignQuest('Peek'); SetBoolean('looked', true)");
         GameContext.Player.Quests.UpdateQuests();
-        Assert.True(Holds("IsQuestClosed('Find Key') And Not IsQuestAssigned('Find Key') And HasGold(50) And HasAchievement('First Steps')"));
+        Assert.True(Holds("IsQuestClosed('Find Key') And Not IsQuestAssigned('Find Key') And HasGold(50) And HasAchievement('First Steps') And IsQuestClosed('Peek')"));
 
         Script.EvaluateAction("RemoveQuest('Find Key')");
         Assert.False(Holds("GetQuestExists('Find Key')"));
