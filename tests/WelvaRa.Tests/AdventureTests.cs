@@ -4,7 +4,6 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
-using WelvaRa.Engine.Xml;
 using Xunit;
 
 namespace WelvaRa.Tests
@@ -43,8 +42,6 @@ namespace WelvaRa.Tests
 			Play.Run("tap " + name, "wait 1");
 			foreach (string text in texts) Assert.Equal("", Play.Run("press " + text, "wait 1"));
 		}
-
-		private static void Eval(string action) { new Evaluator(new Statements(), new Logger()).EvaluateAction(action); }
 
 		private static bool HudShows(string text) { return GuiRecord.Last.Any(e => e.Kind == "guitext" && e.Text == text); }
 
@@ -109,7 +106,7 @@ namespace WelvaRa.Tests
 			Play.Run("frames 1");
 			Input.QueuePointer(EventType.MouseDrag, 400, 300);
 			Play.Run("wait 3");
-			Eval("PlayCutScene('Opening Night')");
+			Play.Eval("PlayCutScene('Opening Night')");
 			Input.QueuePointer(EventType.MouseUp, 400, 300);
 			Play.Run("frames 1");
 			float x = CameraX;
@@ -192,13 +189,13 @@ namespace WelvaRa.Tests
 		public void JournalShowsNothingSelectedWhenTheSelectedQuestHasClosed()
 		{
 			Play.NewGame();
-			Eval("AssignQuest('Welcome Tour'); AssignQuest('Bear Care')");
+			Play.Eval("AssignQuest('Welcome Tour'); AssignQuest('Bear Care')");
 			// The last assigned quest is listed first.
 			Play.Run("wait 5", "tap QuestButton", "wait 1", "press A tour of the house", "wait 1");
 			Assert.True(Play.Shows("Get the map"));
 			Play.Run("tap QuestButton", "wait 1");
 
-			Eval("CloseQuest('Welcome Tour')");
+			Play.Eval("CloseQuest('Welcome Tour')");
 			Play.Run("wait 5", "tap QuestButton", "wait 1");
 			Assert.True(Play.Shows("Bear care") && Play.Shows("Nothing is selected"));
 		}
@@ -308,7 +305,7 @@ namespace WelvaRa.Tests
 			Assert.Equal("Red Carpet Theme", GameContext.MusicManager.audio.clip.name);
 
 			// Across a location change the cut scene keeps its music until it closes.
-			Eval("PlayCutScene('Opening Night'); GotoLocation('The Games Hall')");
+			Play.Eval("PlayCutScene('Opening Night'); GotoLocation('The Games Hall')");
 			Play.Run("wait 3");
 			Assert.Equal("The Games Hall", Play.Scene);
 			Assert.Equal("Cut Scenes Master", GameContext.MusicManager.audio.clip.name);
@@ -316,7 +313,7 @@ namespace WelvaRa.Tests
 			Assert.Equal("Games Hall Theme", GameContext.MusicManager.audio.clip.name);
 
 			// A cut scene with no slides is not shown.
-			Eval("PlayCutScene('No Such Scene')");
+			Play.Eval("PlayCutScene('No Such Scene')");
 			Play.Run("frames 5");
 			Assert.False(CutScene.IsShown);
 		}

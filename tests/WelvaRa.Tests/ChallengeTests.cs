@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
-using WelvaRa.Engine.Xml;
 using Xunit;
 
 namespace WelvaRa.Tests
@@ -16,7 +15,7 @@ namespace WelvaRa.Tests
 
 		private static T Open<T>(string name) where T : BaseChallengeGame
 		{
-			new Evaluator(new Statements(), new Logger()).EvaluateAction("PlayChallenge('" + name + "', 'AddGold(50)', 'AddGold(1)')");
+			Play.Eval("PlayChallenge('" + name + "', 'AddGold(50)', 'AddGold(1)')");
 			Play.Run("frames 2");
 			return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 		}

@@ -4,7 +4,6 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
-using WelvaRa.Engine.Xml;
 using Xunit;
 
 namespace WelvaRa.Tests
@@ -12,8 +11,6 @@ namespace WelvaRa.Tests
 	/// <summary>The "Match 3" scene as a dialog opens it, on the PlayingField board and (--match3 grid) the GridView board.</summary>
 	public class Match3Tests
 	{
-		private static void Eval(string action) { new Evaluator(new Statements(), new Logger()).EvaluateAction(action); }
-
 		/// <summary>A new game, then the dialog's statement: win adds 50 gold, lose adds 1.</summary>
 		private static void Open(bool grid, string timed, string seconds, string from = null)
 		{
@@ -23,10 +20,10 @@ namespace WelvaRa.Tests
 			Play.Run("press English", "press New game", "type Ann", "press Ok", "wait 6");
 			if (from != null)
 			{
-				Eval("GotoLocation('" + from + "')");
+				Play.Eval("GotoLocation('" + from + "')");
 				Play.Run("wait 3");
 			}
-			Eval("OpenGame('Match 3', 'AddGold(50)', 'AddGold(1)', '" + timed + "', '" + seconds + "')");
+			Play.Eval("OpenGame('Match 3', 'AddGold(50)', 'AddGold(1)', '" + timed + "', '" + seconds + "')");
 			Play.Run("wait 3");
 			Assert.Equal("Match 3", Play.Scene);
 		}

@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
+using WelvaRa.Engine.Xml;
 
 namespace WelvaRa.Tests
 {
@@ -34,6 +35,9 @@ namespace WelvaRa.Tests
 			Game.Run("wait 2");
 			return prefs;
 		}
+
+		/// <summary>Runs a statement as a dialog's action does.</summary>
+		public static void Eval(string action) { new Evaluator(new Statements(), new Logger()).EvaluateAction(action); }
 
 		public static string Run(params string[] commands)
 		{

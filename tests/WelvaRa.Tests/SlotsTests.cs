@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
-using WelvaRa.Engine.Xml;
 using Xunit;
 
 namespace WelvaRa.Tests
@@ -13,7 +12,7 @@ namespace WelvaRa.Tests
 	{
 		private static void Eval(string statement)
 		{
-			new Evaluator(new Statements(), new Logger()).EvaluateAction(statement);
+			Play.Eval(statement);
 		}
 
 		/// <summary>A new player (50 gold on arrival) goes to "The Games Hall" and plays the slots, as its cabinet's menu does.</summary>
