@@ -57,10 +57,10 @@ public class LocationsManager : ManagerBase
     public string CurrentMusicName
     {
         get {  
-            string xmlPath = LoadLocationXml();
-            if (!string.IsNullOrEmpty(xmlPath))
+            string xml = LoadLocationXml();
+            if (!string.IsNullOrEmpty(xml))
             {
-                locationProcessor.ParseDocument(xmlPath);
+                locationProcessor.ParseDocument(xml);
                 return locationProcessor.GetLocation().Music;
             }
             return string.Empty;
@@ -85,10 +85,10 @@ public class LocationsManager : ManagerBase
     /// </summary>
     public void SetInitialCameraPosition()
     {
-        string xmlPath = LoadLocationXml();
-        if (!string.IsNullOrEmpty(xmlPath) && !string.IsNullOrEmpty(PreviousLocationId))
+        string xml = LoadLocationXml();
+        if (!string.IsNullOrEmpty(xml) && !string.IsNullOrEmpty(PreviousLocationId))
         {
-            locationProcessor.ParseDocument(xmlPath);
+            locationProcessor.ParseDocument(xml);
             var exits = locationProcessor.GetExits();
             if (exits != null && exits.Count > 0)
             {
@@ -140,10 +140,10 @@ public class LocationsManager : ManagerBase
 
     public void TriggerLocationEvents()
     {
-        string xmlPath = LoadLocationXml();
-        if (xmlPath != string.Empty)
+        string xml = LoadLocationXml();
+        if (xml != string.Empty)
         {
-            locationProcessor.ParseDocument(xmlPath);
+            locationProcessor.ParseDocument(xml);
             locationProcessor.TriggerEnterEvents();
         }
         // Quests update even when the location has no xml.
@@ -152,10 +152,10 @@ public class LocationsManager : ManagerBase
 
     public void LoadTreasureCategories()
     {
-        string xmlPath = LoadLocationXml();
-        if (xmlPath != string.Empty)
+        string xml = LoadLocationXml();
+        if (xml != string.Empty)
         {
-            locationProcessor.ParseDocument(xmlPath);
+            locationProcessor.ParseDocument(xml);
             spawnCategories = locationProcessor.GetSpawnCategories();
             if (spawnCategories != null)
             {
@@ -195,7 +195,7 @@ public class LocationsManager : ManagerBase
         if (lastLocationName != Application.loadedLevelName || string.IsNullOrEmpty(locationXml))
         {
             lastLocationName = Application.loadedLevelName;
-            locationXml = ResourceManager.LoadCurrentLocationtXml();
+            locationXml = ResourceManager.LoadCurrentLocationXml();
         }
         return locationXml;
     }

@@ -226,7 +226,7 @@ public class Match3Controller : MonoBehaviour
         {
             for (int j = 0; j < rows; j++)
             {
-                List<Point> verticalMatches = GerVerticalMatches(i, j);
+                List<Point> verticalMatches = GetVerticalMatches(i, j);
                 if (verticalMatches.Count > 2)
                 {
                     foreach (Point match in verticalMatches)
@@ -276,7 +276,7 @@ public class Match3Controller : MonoBehaviour
     /// <param name="col">Column on the field.</param>
     /// <param name="row">Row on the field.</param>
     /// <returns>List of vertical matches or empty list.</returns>
-    private List<Point> GerVerticalMatches(int col, int row)
+    private List<Point> GetVerticalMatches(int col, int row)
     {
         List<Point> matches = new List<Point>();
         // Same scan as GetHorizMatches but along the row index; Count starts at 1 for the start
@@ -329,8 +329,6 @@ public class Match3Controller : MonoBehaviour
                 ////
                 // Test for |0 0 x x 0|
                 ////
-                int col1 = c;
-                int row1 = r;
                 // Two adjacent in a row; a third of the same type one swap away on either end.
                 List<int[]> match =
                     new List<int[]> { new int[] { 1, 0 } };
@@ -344,13 +342,11 @@ public class Match3Controller : MonoBehaviour
                             new int[] { +2, +1 },
                             new int[] { +3, 0 }
                         };
-                if (MatchPattern(col1, row1, match, same)) return true;
+                if (MatchPattern(c, r, match, same)) return true;
 
                 ////
                 //   Test for |0 x 0 x 0|
                 ////
-                int col2 = c;
-                int row2 = r;
                 // A gap between two equal items that an item above or below the gap could fill.
                 match =
                     new List<int[]> { new int[] { 2, 0 } };
@@ -360,13 +356,11 @@ public class Match3Controller : MonoBehaviour
                             new int[] { +1, -1 },
                             new int[] { +1, +1 }
                         };
-                if (MatchPattern(col2, row2, match, same)) return true;
+                if (MatchPattern(c, r, match, same)) return true;
 
                 ////
                 // Test for Vertical
                 ////
-                int col3 = c;
-                int row3 = r;
                 match =
                     new List<int[]> { new int[] { 0, 1 } };
                 same =
@@ -379,13 +373,11 @@ public class Match3Controller : MonoBehaviour
                             new int[] { 1, 2 },
                             new int[] { 0, 3 }
                         };
-                if (MatchPattern(col3, row3, match, same)) return true;
+                if (MatchPattern(c, r, match, same)) return true;
 
                 ////
                 // Test for Vertical
                 ////
-                int col4 = c;
-                int row4 = r;
                 match =
                     new List<int[]> { new int[] { 0, 2 } };
                 same =
@@ -394,7 +386,7 @@ public class Match3Controller : MonoBehaviour
                             new int[] { -1, 1 },
                             new int[] { 1, 1 },
                         };
-                if (MatchPattern(col4, row4, match, same)) return true;
+                if (MatchPattern(c, r, match, same)) return true;
             }
         }
         return false;

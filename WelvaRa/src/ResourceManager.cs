@@ -61,7 +61,7 @@ public class ResourceManager
 		{
 			return ao.text;
 		}
-		ao = Resources.Load(ResourceManager.GetDefaultDialigXmlPath(objectName), typeof(TextAsset)) as TextAsset;
+		ao = Resources.Load(ResourceManager.GetDefaultDialogXmlPath(objectName), typeof(TextAsset)) as TextAsset;
 		if (ao != null)
 		{
 			return ao.text;
@@ -94,7 +94,7 @@ public class ResourceManager
 	}
 	#endregion
 	// Current location.
-	public static string LoadCurrentLocationtXml()
+	public static string LoadCurrentLocationXml()
 	{
 		if (DebugEngine.ShowResourcesLogs)
 		{
@@ -110,8 +110,7 @@ public class ResourceManager
 		{
 			return ao.text;
 		}
-		// Format with an empty argument array leaves the message unchanged.
-		Debug.LogError(string.Format("Can't load xml for current location.", new object[0]));
+		Debug.LogError(string.Format("Can't load xml for current location."));
 		return string.Empty;
 	}
 	// Quests.
@@ -463,7 +462,7 @@ public class ResourceManager
 		{
 			return ao.text;
 		}
-		Debug.LogError(string.Format("Can't load xml for locations bounds.", new object[0]));
+		Debug.LogError(string.Format("Can't load xml for locations bounds."));
 		return string.Empty;
 	}
 	
@@ -484,7 +483,7 @@ public class ResourceManager
 		{
 			return new KeyValuePair<TextAsset, Material>(font, mat);
 		}
-		Debug.LogError(string.Format("Can't load data for font.", new object[0]));
+		Debug.LogError(string.Format("Can't load data for font."));
 		return default(KeyValuePair<TextAsset, Material>);
 	}
 	
@@ -522,7 +521,7 @@ public class ResourceManager
 		return text;
 	}
 	
-	private static string GetDefaultDialigXmlPath(string objectName)
+	private static string GetDefaultDialogXmlPath(string objectName)
 	{
 		string text = string.Format("Locations/{0}/Objects/{1}", GameContext.LocationsManager.CurrentLocationId, objectName);
 		if (DebugEngine.ShowResourcesLogs)
@@ -894,12 +893,12 @@ public class ResourceManager
 					{
 						"Fonts/",
 						name,
-						(!(type == "Normal")) ? type : string.Empty,
+						type != "Normal" ? type : string.Empty,
 						"_",
 						size,
 						"pt/",
 						name.ToLower(),
-						(!(type == "Normal")) ? type[0].ToString().ToLower() : string.Empty,
+						type != "Normal" ? type[0].ToString().ToLower() : string.Empty,
 						size
 		});
 		if (DebugEngine.ShowResourcesLogs)
@@ -917,12 +916,12 @@ public class ResourceManager
 					{
 						"Fonts/",
 						name,
-						(!(type == "Normal")) ? type : string.Empty,
+						type != "Normal" ? type : string.Empty,
 						"_",
 						size,
 						"pt/",
 						name.ToLower(),
-						(!(type == "Normal")) ? type[0].ToString().ToLower() : string.Empty,
+						type != "Normal" ? type[0].ToString().ToLower() : string.Empty,
 						size,
 						"_shadow"
 		});

@@ -61,7 +61,7 @@ public class TreasureSpawner : BaseSpawner
     Treasure treasure = Chest.TreasuresCatalog.GetTreasureByName(key);
     // Lifetime gets the same dispersion as the spawn delay, using lifeTimeDispersion.
     obj.lifeTime = GetLifeTime(treasure.Difficulty.SparkleLifetime);
-    ((SphereCollider)obj.collider).radius =  treasure.Difficulty.ColldierSize / GUIManager.currentAspectRatioMultipler;
+    ((SphereCollider)obj.collider).radius =  treasure.Difficulty.ColliderSize / GUIManager.currentAspectRatioMultipler;
     obj.sparklesEmiter.minSize = treasure.Difficulty.SparkleMinSize;
     obj.sparklesEmiter.maxSize = treasure.Difficulty.SparkleMaxSize;
   }

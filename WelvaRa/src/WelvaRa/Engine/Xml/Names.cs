@@ -20,11 +20,7 @@ namespace WelvaRa.Engine.Xml
         public const string TAG_TITLE = "Title";
         public const string TAG_DESCRIPTION = "Description";
         public const string TAG_OBJECTIVE = "Objective";
-        /// <summary>
-        /// The constant name is spelled differently from its value; scripts and readers depend on
-        /// the value "Reward".
-        /// </summary>
-        public const string TAG_REVARD = "Reward";
+        public const string TAG_REWARD = "Reward";
         public const string TAG_TASK = "Task";
         public const string TAG_TASKS = "Tasks";
         public const string TAG_LOCATIONOBJECT = "LocationObject";

@@ -33,7 +33,7 @@ namespace WelvaRa.Engine.Xml.Processors
         {
             // Returns null, not an empty dictionary, when the document has no "Achievements"
             // section.
-            var root = GetEnrtyPointElement("Achievements");
+            var root = GetEntryPointElement("Achievements");
             if (root == null) return null;
 
             // ToDictionary runs at once and throws if two entries share a Name.

@@ -31,7 +31,7 @@ namespace WelvaRa.Engine.Xml.Processors
         {
             // Returns null when the "Credits" section is missing, so callers must check before
             // reading groups.
-            var root = GetEnrtyPointElement("Credits");
+            var root = GetEntryPointElement("Credits");
             return root != null ? new CreditsNode(root, evaluator) : null;
         }
 

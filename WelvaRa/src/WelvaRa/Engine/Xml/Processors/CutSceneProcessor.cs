@@ -30,7 +30,7 @@ namespace WelvaRa.Engine.Xml.Processors
         {
             // Returns null when the "CutScene" section is missing, so callers must check before
             // using it.
-            var root = GetEnrtyPointElement("CutScene");
+            var root = GetEntryPointElement("CutScene");
             return root == null ? null : new CutSceneNode(root, evaluator);
         }
 

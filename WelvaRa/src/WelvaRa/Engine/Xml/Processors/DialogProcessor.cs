@@ -61,7 +61,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         public void TriggerClickEvents()
         {
-            var root = GetEnrtyPointElement("ClickEvents");
+            var root = GetEntryPointElement("ClickEvents");
             if (root == null) return;
 
 
@@ -90,7 +90,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         public List<DialogMenuItem> GetMenu()
         {
-            var root = GetEnrtyPointElement("Menu");
+            var root = GetEntryPointElement("Menu");
             if (root == null) return null;
 
             IEnumerable<DialogMenuItem> menuItems;
@@ -105,13 +105,13 @@ namespace WelvaRa.Engine.Xml.Processors
 
             // GroupBy keeps the order in which each Text first appears, so the menu follows
             // document order.
-            var menNodes = menuItems.GroupBy(m => m.Text);
+            var menuGroups = menuItems.GroupBy(m => m.Text);
             var retVal = new List<DialogMenuItem>();
-            foreach (var group in menNodes)
+            foreach (var group in menuGroups)
             {
                 // Only the first item whose condition holds is kept for each text. A text with no
                 // passing item is left out. The result is empty, not null, when nothing passes.
-                foreach (var dialogMenuItem in @group.Where(dialogMenuItem => dialogMenuItem.CheckCondition()))
+                foreach (var dialogMenuItem in group.Where(dialogMenuItem => dialogMenuItem.CheckCondition()))
                 {
                     retVal.Add(dialogMenuItem);
                     break;
@@ -155,7 +155,7 @@ namespace WelvaRa.Engine.Xml.Processors
             }
 
             // Cached for ProcessTransition, which looks up later "target" labels under this root.
-            _Root = GetEnrtyPointElement("Interactions");
+            _Root = GetEntryPointElement("Interactions");
             if (_Root == null)
             {
                 throw new Exception("Can't find interaction node in the document");

@@ -30,7 +30,7 @@ namespace WelvaRa.Engine.Xml.Processors
         {
             // Returns null when the "Honeystones" section is missing, so callers must check before
             // use.
-            var root = GetEnrtyPointElement("Honeystones");
+            var root = GetEntryPointElement("Honeystones");
             return root != null ? new HoneystonesNode(root, evaluator) : null;
         }
 

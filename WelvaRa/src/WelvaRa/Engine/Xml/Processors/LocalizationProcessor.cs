@@ -31,7 +31,7 @@ namespace WelvaRa.Engine.Xml.Processors
         public Dictionary<string, string> GetTexts()
         {
             // Returns null, not an empty dictionary, when there is no "Localization" section.
-            var root = GetEnrtyPointElement("Localization");
+            var root = GetEntryPointElement("Localization");
             if (root == null) return null;
 
             // Built at once; two Text entries with the same Key make ToDictionary throw.

@@ -29,16 +29,16 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         public void TriggerEnterEvents() {
             // getting enter events node if exists
-            XElement enterEventXml = GetEnrtyPointElement("EnterEvents");
+            XElement enterEventXml = GetEntryPointElement("EnterEvents");
             // Having no EnterEvents section is not an error. Nothing fires.
             if (enterEventXml == null) {
                 return;
             }
 
-            IEnumerable<Event> clickEvents;
+            IEnumerable<Event> enterEvents;
             try {
                 // getting all event nodes
-                clickEvents = from e in GetChildElementsByName(enterEventXml, "Event") select new Event(e, evaluator);
+                enterEvents = from e in GetChildElementsByName(enterEventXml, "Event") select new Event(e, evaluator);
             }
             catch (Exception ex) {
                 throw new Exception("Can't get click events in the event node", ex);
@@ -46,7 +46,7 @@ namespace WelvaRa.Engine.Xml.Processors
 
             // The query is lazy, so each Event is built, checked and run in turn, in document
             // order. An earlier action can change what later conditions see.
-            foreach (Event item in from clickEvent in clickEvents where clickEvent.CheckCondition() select clickEvent) {
+            foreach (Event item in from enterEvent in enterEvents where enterEvent.CheckCondition() select enterEvent) {
                 // send event to trigger
                 item.EvaluateAction();
             }
@@ -57,7 +57,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         /// <returns>Location Items.</returns>
         public LocationNode GetLocation() {
-            XElement enrtyPointElement = GetEnrtyPointElement("Location");
+            XElement enrtyPointElement = GetEntryPointElement("Location");
             if (enrtyPointElement == null) {
                 return null;
             }
@@ -70,7 +70,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         /// <returns>Exit items.</returns>
         public List<ExitItem> GetExits() {
-            XElement exitItemsXml = GetEnrtyPointElement("Exits");
+            XElement exitItemsXml = GetEntryPointElement("Exits");
             // Null means the file has no Exits section. An Exits section without Exit children
             // gives an empty list.
             if (exitItemsXml == null) {
@@ -97,7 +97,7 @@ namespace WelvaRa.Engine.Xml.Processors
         public List<SpawnCategory> GetSpawnCategories() {
             // Spawn categories are read from the Treasure section, not from a section of their
             // own.
-            XElement spawnCategoriesXml = GetEnrtyPointElement("Treasure");
+            XElement spawnCategoriesXml = GetEntryPointElement("Treasure");
             if (spawnCategoriesXml == null) {
                 return null;
             }

@@ -24,7 +24,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         /// <returns>locations dictionary</returns>
         public Dictionary<string, KeyValuePair<float, float>> GetLocationsBound() {
-            XElement locationsBoundsXml = GetEnrtyPointElement("LocationsBounds");
+            XElement locationsBoundsXml = GetEntryPointElement("LocationsBounds");
             // Null when the section is absent. An empty section gives an empty dictionary.
             if (locationsBoundsXml == null) {
                 return null;

@@ -24,7 +24,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         /// <returns>Quest node object</returns>
         public QuestNode GetQuest() {
-            XElement enterPointElement = GetEnrtyPointElement("Quest");
+            XElement enterPointElement = GetEntryPointElement("Quest");
             // Null when the file has no Quest element, so callers must check before use.
             if (enterPointElement == null) {
                 return null;

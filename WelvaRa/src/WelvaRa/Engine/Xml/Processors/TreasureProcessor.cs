@@ -24,7 +24,7 @@ namespace WelvaRa.Engine.Xml.Processors
         /// </summary>
         /// <returns>treasures object</returns>
         public ChestNode GetTreasures() {
-            XElement enterPointElement = GetEnrtyPointElement("Treasures");
+            XElement enterPointElement = GetEntryPointElement("Treasures");
             // Null when there is no Treasures element. Otherwise a ChestNode wraps that whole
             // element, given this processor's evaluator.
             return enterPointElement != null ? new ChestNode(enterPointElement, evaluator) : null;

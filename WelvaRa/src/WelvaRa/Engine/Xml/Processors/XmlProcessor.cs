@@ -61,7 +61,7 @@ namespace WelvaRa.Engine.Xml.Processors
         ///     it in document order; null when there is none.
         /// </summary>
         /// <param name="name">The element name.</param>
-        protected XElement GetEnrtyPointElement(string name)
+        protected XElement GetEntryPointElement(string name)
         {
             return document.Root.DescendantsAndSelf(name).FirstOrDefault();
         }

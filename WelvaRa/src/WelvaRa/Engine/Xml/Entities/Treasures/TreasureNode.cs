@@ -18,7 +18,7 @@ namespace WelvaRa.Engine.Xml.Entities.Treasures
         {
             public string Name { get; set; }
             public float SparkleLifetime { get; set; }
-            public float ColldierSize { get; set; }
+            public float ColliderSize { get; set; }
             public int SparkleMinSize { get; set; }
             public int SparkleMaxSize { get; set; }
 
@@ -36,11 +36,11 @@ namespace WelvaRa.Engine.Xml.Entities.Treasures
         /// </summary>
         public Difficulties()
         {
-            veryEasy = new Difficulty() { Name = "Very Easy", ColldierSize = 1.5f, SparkleLifetime = 5.0f, SparkleMinSize = 10, SparkleMaxSize = 12 };
-            easy = new Difficulty() { Name = "Easy", ColldierSize = 1.2f, SparkleLifetime = 4.0f, SparkleMinSize = 9, SparkleMaxSize = 11 };
-            medium = new Difficulty() { Name = "Medium", ColldierSize = 1.0f, SparkleLifetime = 3.0f, SparkleMinSize = 7, SparkleMaxSize = 9 };
-            hard = new Difficulty() { Name = "Hard", ColldierSize = 0.9f, SparkleLifetime = 2.0f, SparkleMinSize = 6, SparkleMaxSize = 8 };
-            veryHard = new Difficulty() { Name = "Very Hard", ColldierSize = 0.7f, SparkleLifetime = 2.0f, SparkleMinSize = 5, SparkleMaxSize = 7 };
+            veryEasy = new Difficulty() { Name = "Very Easy", ColliderSize = 1.5f, SparkleLifetime = 5.0f, SparkleMinSize = 10, SparkleMaxSize = 12 };
+            easy = new Difficulty() { Name = "Easy", ColliderSize = 1.2f, SparkleLifetime = 4.0f, SparkleMinSize = 9, SparkleMaxSize = 11 };
+            medium = new Difficulty() { Name = "Medium", ColliderSize = 1.0f, SparkleLifetime = 3.0f, SparkleMinSize = 7, SparkleMaxSize = 9 };
+            hard = new Difficulty() { Name = "Hard", ColliderSize = 0.9f, SparkleLifetime = 2.0f, SparkleMinSize = 6, SparkleMaxSize = 8 };
+            veryHard = new Difficulty() { Name = "Very Hard", ColliderSize = 0.7f, SparkleLifetime = 2.0f, SparkleMinSize = 5, SparkleMaxSize = 7 };
 
         }
 
