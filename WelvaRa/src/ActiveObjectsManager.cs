@@ -73,10 +73,10 @@ public class ActiveObjectsManager : ManagerBase
         // Stored before parsing so that a later StartDialogue takes its image from this object.
         currentInterractionObject = interactionObject;
 
-        string xmlPath = interactionObject.GetXml();
-        if (xmlPath != string.Empty)
+        string xml = interactionObject.GetXml();
+        if (xml != string.Empty)
         {
-            dialogProcessor.ParseDocument(xmlPath);
+            dialogProcessor.ParseDocument(xml);
             // Click events fire on every interaction, before the menu is read, so the menu
             // reflects their effects.
             dialogProcessor.TriggerClickEvents();
@@ -149,10 +149,10 @@ public class ActiveObjectsManager : ManagerBase
         // from that object.
         currentInterractionObject = new ActiveInteractionObject(SpritesUtils.GetObjectId(go.name));
 
-        string xmlPath = currentInterractionObject.GetXml();
-        if (xmlPath != string.Empty)
+        string xml = currentInterractionObject.GetXml();
+        if (xml != string.Empty)
         {
-            dialogProcessor.ParseDocument(xmlPath);
+            dialogProcessor.ParseDocument(xml);
             dialogProcessor.TriggerClickEvents();
             return StartDialogue(targetLabel);
         }

@@ -39,7 +39,7 @@ public class CameraSetupMinigame : MonoBehaviour
         // viewport starts at x 0.125.
         if (cam.aspect > (targetWidth / targetHeigth))
         {
-            widthRate = (float) targetWidth/targetHeigth;
+            widthRate = targetWidth/targetHeigth;
             widthRate /= cam.aspect;
             cam.rect = new Rect((1 - widthRate) / 2, 0, widthRate, 1);
         }

@@ -139,7 +139,7 @@ public class ContextMenu : MonoBehaviour
         if (isShown)
         {
             arrowRect = GUI.Window(2, arrowRect, DrawArrow, currentArrow, GUIManager.GenerateStyle(skin.GetStyle("transparentBox")));
-            winRect = GUILayout.Window(1, winRect, ListButtons, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("window")));
+            winRect = GUILayout.Window(WindowsID.CONTEXTMENU, winRect, ListButtons, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("window")));
             //if the window size doesn't fit into the screen space, we'll try to draw it out of the screen with some offset
             if (winRect.width - windowWidth * GUIManager.currentAspectRatioMultipler > 0.0001f && !isRecalculated && (Screen.width - targetPosition.x) <= arrowSize.x * 2 + windowWidth * GUIManager.currentAspectRatioMultipler)
             {

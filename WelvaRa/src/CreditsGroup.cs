@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine;
 
 /// <summary>
 /// Moves the labels' vertical positions by the screen-height scale factor once, at start.

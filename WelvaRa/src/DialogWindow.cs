@@ -79,7 +79,7 @@ public class DialogWindow : MonoBehaviour
 	{
 		if (isShown)
 		{
-            winRect = GUILayout.Window(3, winRect, ShowDialog, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
+            winRect = GUILayout.Window(WindowsID.DIALOGWINDOW, winRect, ShowDialog, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
 		}
 	}
 	

@@ -149,7 +149,7 @@ public class FiverBoard
 		
 		
 		tile.AddComponent<MeshFilter>().mesh = mesh;
-		MeshRenderer mr = tile.AddComponent<MeshRenderer>();
+		tile.AddComponent<MeshRenderer>();
 		tile.renderer.sharedMaterial = manager.tileMaterialWhite;
 		tile.transform.position = position;
 		// The raycast in FiverManager finds tiles by the name "FiverTile", so the name passed here

@@ -126,7 +126,6 @@ public static class GUIManager {
                             diff = 0;
                             fontSize =
                                 Mathf.CeilToInt(
-                                    (float)
                                     Convert.ToInt32(
                                         fontsAndStyles[style.name].Split(new[] { fontFamily + "b", fontFamily + "i", fontFamily }, 
                                                                          StringSplitOptions.None)[1]));

@@ -372,52 +372,52 @@ public class HUDMenu : MonoBehaviour
 			vertOffset = 0;
 		}
 		
-		var text = inventoryButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
-		text.text = Localization.GetValueByKey("Inventory");
+		var inventoryText = inventoryButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
+		inventoryText.text = Localization.GetValueByKey("Inventory");
 		// Takes the size from the font asset name, where the text after the calibri prefix must be
 		// an integer. For example "calibrib14" with multiplier 0.8 and an offset of 2 gives
 		// CeilToInt(11.2) + 2 = 14. Any other name makes Split or Convert throw.
-		text.font = ResourceManager.LoadFont("Calibri",
-							Mathf.CeilToInt(Convert.ToInt32(text.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
-			text.fontStyle.ToString());
+		inventoryText.font = ResourceManager.LoadFont("Calibri",
+							Mathf.CeilToInt(Convert.ToInt32(inventoryText.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
+			inventoryText.fontStyle.ToString());
 		
-		var text1 = questButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
-		text1.text = Localization.GetValueByKey("Journal");
-		text1.font = ResourceManager.LoadFont("Calibri",
-							Mathf.CeilToInt(Convert.ToInt32(text1.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
-			text1.fontStyle.ToString());
+		var journalText = questButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
+		journalText.text = Localization.GetValueByKey("Journal");
+		journalText.font = ResourceManager.LoadFont("Calibri",
+							Mathf.CeilToInt(Convert.ToInt32(journalText.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
+			journalText.fontStyle.ToString());
 		
-		var text2 = treasureButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
-		text2.text = Localization.GetValueByKey("Treasures");
-		text2.font = ResourceManager.LoadFont("Calibri",
-							Mathf.CeilToInt(Convert.ToInt32(text2.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
-			text2.fontStyle.ToString());
+		var treasuresText = treasureButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
+		treasuresText.text = Localization.GetValueByKey("Treasures");
+		treasuresText.font = ResourceManager.LoadFont("Calibri",
+							Mathf.CeilToInt(Convert.ToInt32(treasuresText.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
+			treasuresText.fontStyle.ToString());
 		
-		var text3 = honeystonesButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
-		text3.text = Localization.GetValueByKey("Honeystones");
-		text3.font = ResourceManager.LoadFont("Calibri",
-							Mathf.CeilToInt(Convert.ToInt32(text3.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
-			text3.fontStyle.ToString());
+		var honeystonesText = honeystonesButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
+		honeystonesText.text = Localization.GetValueByKey("Honeystones");
+		honeystonesText.font = ResourceManager.LoadFont("Calibri",
+							Mathf.CeilToInt(Convert.ToInt32(honeystonesText.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
+			honeystonesText.fontStyle.ToString());
 		
-		var text4 = mapButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
-		text4.text = Localization.GetValueByKey("Map");
-		text4.font = ResourceManager.LoadFont("Calibri",
-							Mathf.CeilToInt(Convert.ToInt32(text4.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
-			text4.fontStyle.ToString());
+		var mapText = mapButton.gameObject.transform.GetChild(0).GetComponent<GUIText>();
+		mapText.text = Localization.GetValueByKey("Map");
+		mapText.font = ResourceManager.LoadFont("Calibri",
+							Mathf.CeilToInt(Convert.ToInt32(mapText.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
+			mapText.fontStyle.ToString());
 		
-		var text5 = playerRank.gameObject.transform.GetChild(0).GetComponentInChildren<GUIText>();
-		text5.font = playerRank.font = ResourceManager.LoadFont("Calibri",
+		var rankShadow = playerRank.gameObject.transform.GetChild(0).GetComponentInChildren<GUIText>();
+		rankShadow.font = playerRank.font = ResourceManager.LoadFont("Calibri",
 							Mathf.CeilToInt(Convert.ToInt32(playerRank.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
 			playerRank.fontStyle.ToString());
 		// The shadow material is chosen by the unscaled size, with no multiplier and no offset.
-		text5.material = ResourceManager.LoadShadowMaterial("Calibri",
+		rankShadow.material = ResourceManager.LoadShadowMaterial("Calibri",
 							Mathf.CeilToInt(Convert.ToInt32(playerRank.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1])),  playerRank.fontStyle.ToString());
 		
-		var text6 = locationName.gameObject.transform.GetChild(0).GetComponentInChildren<GUIText>();
-		text6.font = locationName.font = ResourceManager.LoadFont("Calibri",
+		var locationShadow = locationName.gameObject.transform.GetChild(0).GetComponentInChildren<GUIText>();
+		locationShadow.font = locationName.font = ResourceManager.LoadFont("Calibri",
 							Mathf.CeilToInt(Convert.ToInt32(locationName.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1]) * multipler) + vertOffset,
 			"Bold");
-		text6.material = ResourceManager.LoadShadowMaterial("Calibri",
+		locationShadow.material = ResourceManager.LoadShadowMaterial("Calibri",
 							Mathf.CeilToInt(Convert.ToInt32(locationName.font.name.Split(new String[] { "calibrib", "calibrii", "calibri" }, StringSplitOptions.None)[1])),  "Bold");
 	}
 

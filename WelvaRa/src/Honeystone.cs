@@ -74,11 +74,9 @@ public class Honeystone
 	{
 		get 
 		{
-			bool isLoadedCheck = true;
-			
 			// Reloads only when the zero/non-zero state of Value() flips or on first read, so the
 			// texture tracks collection without reloading every frame.
-			if (Value() != 0 && (isLoaded != isLoadedCheck || isLoaded == null))
+			if (Value() != 0 && (isLoaded != true || isLoaded == null))
 			{
 				isLoaded = true;
 				image = ResourceManager.LoadHoneystoneImage(Name, true);

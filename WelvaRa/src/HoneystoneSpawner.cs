@@ -16,14 +16,14 @@ public class HoneystoneSpawner : BaseSpawner
 		if (GameContext.Player.GetUserFlag("Has Pet Bear"))
 		{
 			
-		int honeystonesCount = GameContext.Player.PlayerHoneystonesSkill;
+		int honeystonesSkill = GameContext.Player.PlayerHoneystonesSkill;
 
 		// One roll is compared against cumulative chances, so the three quality chances must sum
 		// to 1.
 		float chance = Random.Range(0, 1f);
-		if (chance <= GetCrackedHoneystoneChance(honeystonesCount)) {
+		if (chance <= GetCrackedHoneystoneChance(honeystonesSkill)) {
 			honeystoneQuality = "Cracked";
-		} else if (chance <= GetCrackedHoneystoneChance(honeystonesCount) + GetRegularHoneystoneChance(honeystonesCount)) {
+		} else if (chance <= GetCrackedHoneystoneChance(honeystonesSkill) + GetRegularHoneystoneChance(honeystonesSkill)) {
 				honeystoneQuality = "Regular";
 		} else {
 				honeystoneQuality = "Sparkling";
@@ -31,7 +31,7 @@ public class HoneystoneSpawner : BaseSpawner
 		
 		// Only honeystones whose requirement is within the player's skill can spawn; an empty list
 		// makes the index below throw.
-		List<Honeystone> fillingHoneystones = GameContext.Player.Honeystones.HoneystonesList.Values.Where(h => h.RequiresCount <= honeystonesCount).ToList<Honeystone>();
+		List<Honeystone> fillingHoneystones = GameContext.Player.Honeystones.HoneystonesList.Values.Where(h => h.RequiresCount <= honeystonesSkill).ToList<Honeystone>();
 		Honeystone honeystone = fillingHoneystones[Random.Range(0, fillingHoneystones.Count)];
 		
 		if (honeystone == null) {

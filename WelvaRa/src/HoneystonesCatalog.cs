@@ -65,7 +65,7 @@ public class HoneystonesCatalog
 		// Searches honeystones in list order and returns the first match, so a variation name
 		// shared by two honeystones resolves to the earlier one.
 		HoneystoneVariation result = honeystonesCollection
-			.Select(variation => variation.GetVariationByName(name))
+			.Select(honeystone => honeystone.GetVariationByName(name))
 			.Where(variation => variation != null)
 			.FirstOrDefault();
 		

@@ -84,7 +84,7 @@ internal class HoneystonesGUI : MonoBehaviour
         if (isShown)
         {
             GUI.skin = skin;
-            winRect = GUILayout.Window(71, winRect, ShowHoneystones, "", GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
+            winRect = GUILayout.Window(WindowsID.HONEYSTONESWINDOW, winRect, ShowHoneystones, "", GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
 
             // One fill loop at a time, so the gauge rises one step per 0.1 s.
             if (!isFilling)

@@ -54,11 +54,10 @@ public class InventoryGUI : MonoBehaviour
         if (isShown && Input.touches.Length > 0)
         {
             Touch activeTouch = Input.touches[0];
-            Rect playerWinRect = new Rect(winRect.x, winRect.y, winRect.width, winRect.height);
             // Only a moving first touch inside the window scrolls; touches that begin outside are
             // ignored even if they slide in.
             // The touch y grows upward and the window's downward, so it is flipped for the test.
-            if (playerWinRect.Contains(new Vector2(activeTouch.position.x, Screen.height - activeTouch.position.y)) && activeTouch.phase == TouchPhase.Moved)
+            if (winRect.Contains(new Vector2(activeTouch.position.x, Screen.height - activeTouch.position.y)) && activeTouch.phase == TouchPhase.Moved)
             {
                 // Touch delta y grows upward while the scroll view's y grows downward, so dragging
                 // up moves the content down.
@@ -99,7 +98,7 @@ public class InventoryGUI : MonoBehaviour
         if (isShown)
         {
             // Window id 4 must stay unique among GUILayout.Window calls in the same OnGUI pass.
-            winRect = GUILayout.Window(4, winRect, ShowInventory, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
+            winRect = GUILayout.Window(WindowsID.INVENTORYWINDOW, winRect, ShowInventory, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
             // The gold box sits 10 scaled units below the window and moves with it because it
             // reads the rect just returned.
             GUILayout.BeginArea(new Rect(winRect.x, winRect.yMax + 10 * GUIManager.currentAspectRatioMultipler, winRect.width, 70 * GUIManager.currentAspectRatioMultipler));

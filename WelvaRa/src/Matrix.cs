@@ -191,26 +191,25 @@ public class Matrix
     return lines;
   }
 
-  private List<Cell> list = new List<Cell>();
+  private List<Cell> movedCells = new List<Cell>();
   /// <summary>
   /// Recalculating matrix after assembling lines
   /// </summary>
   /// <returns>List of moved chips</returns>
   public List<Cell> RecalculateMatrix()
   {
-      list.Clear();
+      movedCells.Clear();
       for (int c = 0; c < cols; c++) {
       // Starts at the second-lowest row because each cell is compared with the one below (r + 1).
       for (int r = rows - 2; r >= 0; r--) {
-        Cell current = matrix [c, r];
         for (int k = r; k >= 0; k--) {
-          if (matrix [ c, r + 1].Type == Cell.CellType.Empty && matrix [ c, k].Type != Cell.CellType.Empty && !list.Contains (matrix [ c, k])) {
-            list.Add (matrix [ c, k]);
+          if (matrix [ c, r + 1].Type == Cell.CellType.Empty && matrix [ c, k].Type != Cell.CellType.Empty && !movedCells.Contains (matrix [ c, k])) {
+            movedCells.Add (matrix [ c, k]);
           }
         }
       }
     }
-    return list;
+    return movedCells;
   }
 
   /// <summary>

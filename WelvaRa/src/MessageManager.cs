@@ -369,14 +369,14 @@ public class MessageManager : MonoBehaviour
         MsgBoxQueueItem mbqi = new MsgBoxQueueItem();
 		// Width of the longer of title and description, both measured in the bold style, sets how
 		// far the box grows.
-		Vector2 temp = GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(title)).x > GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(description)).x ? GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(title)) : GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(description));
+		Vector2 textSize = GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(title)).x > GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(description)).x ? GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(title)) : GUIManager.GenerateStyle(skin.GetStyle("boldText")).CalcSize(new GUIContent(description));
 		mbqi.info.type = type;
         // The box widens by however much the text exceeds descriptionWidth; shorter text narrows
         // it.
-        mbqi.info.positionRect = new Rect(startPosition.x, startPosition.y, startPosition.width + (temp.x - descriptionWidth), startPosition.height);
+        mbqi.info.positionRect = new Rect(startPosition.x, startPosition.y, startPosition.width + (textSize.x - descriptionWidth), startPosition.height);
 		// Icon size comes from the texture's pixel size times the aspect multiplier.
 		mbqi.info.iconRect = new Rect(startPosition.x + boxOffset, startPosition.y + boxOffset, icon.width * GUIManager.currentAspectRatioMultipler, icon.height * GUIManager.currentAspectRatioMultipler);
-		mbqi.info.descriptionRect = new Rect(startPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler + boxOffset, startPosition.y + boxOffset, temp.x, icon.height * GUIManager.currentAspectRatioMultipler);
+		mbqi.info.descriptionRect = new Rect(startPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler + boxOffset, startPosition.y + boxOffset, textSize.x, icon.height * GUIManager.currentAspectRatioMultipler);
 		switch (type)
 		{
 		    case MessageBoxType.Treasure:
@@ -392,15 +392,15 @@ public class MessageManager : MonoBehaviour
             // with them.
             case MessageBoxType.HoneystoneResin:
                 mbqi.info.destPosition = inventoryPosition;
-                mbqi.info.positionRect = new Rect(resinPosition.x, resinPosition.y, resinPosition.width + (temp.x - descriptionWidth), resinPosition.height);
+                mbqi.info.positionRect = new Rect(resinPosition.x, resinPosition.y, resinPosition.width + (textSize.x - descriptionWidth), resinPosition.height);
                 mbqi.info.iconRect = new Rect(resinPosition.x + boxOffset, resinPosition.y, icon.width * GUIManager.currentAspectRatioMultipler, icon.height * GUIManager.currentAspectRatioMultipler);
-                mbqi.info.descriptionRect = new Rect(resinPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler, resinPosition.y, temp.x, icon.height * GUIManager.currentAspectRatioMultipler);
+                mbqi.info.descriptionRect = new Rect(resinPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler, resinPosition.y, textSize.x, icon.height * GUIManager.currentAspectRatioMultipler);
                 break;
 		    // Achievement boxes are 30 scaled units wider, shifted 15 left so they stay centred.
 		    case MessageBoxType.Achievement:
                 mbqi.info.destPosition = achievementPosition;
-                mbqi.info.positionRect = new Rect(startPosition.x - 15 * GUIManager.currentAspectRatioMultipler, startPosition.y, startPosition.width + (temp.x - descriptionWidth) + 30 * GUIManager.currentAspectRatioMultipler, startPosition.height);
-			    mbqi.info.descriptionRect = new Rect(startPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler + boxOffset, startPosition.y + boxOffset, temp.x + 30 * GUIManager.currentAspectRatioMultipler, icon.height * GUIManager.currentAspectRatioMultipler);
+                mbqi.info.positionRect = new Rect(startPosition.x - 15 * GUIManager.currentAspectRatioMultipler, startPosition.y, startPosition.width + (textSize.x - descriptionWidth) + 30 * GUIManager.currentAspectRatioMultipler, startPosition.height);
+			    mbqi.info.descriptionRect = new Rect(startPosition.x + boxOffset + icon.width * GUIManager.currentAspectRatioMultipler + boxOffset, startPosition.y + boxOffset, textSize.x + 30 * GUIManager.currentAspectRatioMultipler, icon.height * GUIManager.currentAspectRatioMultipler);
 			    mbqi.info.iconRect = new Rect(startPosition.x + boxOffset - 15 * GUIManager.currentAspectRatioMultipler, startPosition.y + boxOffset, icon.width * GUIManager.currentAspectRatioMultipler, icon.height * GUIManager.currentAspectRatioMultipler);
 			    break;
             case MessageBoxType.Minigame:

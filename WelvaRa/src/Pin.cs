@@ -90,8 +90,7 @@ public class Pin : MonoBehaviour
             Instantiate(BigHitParticleSystem, particlePosition, Quaternion.identity);
 
             // Callout animation
-            Vector3 sourcePositionOnScreen = transform.position;
-            Vector3 positionOnScreen = Camera.mainCamera.WorldToScreenPoint(sourcePositionOnScreen);
+            Vector3 positionOnScreen = Camera.mainCamera.WorldToScreenPoint(transform.position);
             // The callout is shifted by half of its 128x64 size to centre it on the pin, then
             // clamped so it does not fall off the bottom or left edge.
             positionOnScreen.x -= 64f;

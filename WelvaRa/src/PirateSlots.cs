@@ -127,24 +127,24 @@ public class PirateSlots
 						winnerSerie++;
 				}
 				
-				// row is the second (horizontal) index here; lineScheme gives the first index at
+				// column is the second (horizontal) index here; lineScheme gives the first index at
 				// each of the five positions.
-				for(int row = 0; row < 5; row++)
+				for(int column = 0; column < 5; column++)
 				{
-					if(row < winnerSerie)
+					if(column < winnerSerie)
 					{
 						// The position is read before the old tile is destroyed so the replacement
 						// lands in the same cell.
-						Vector3 def = tilesArray[lineBtns[i].lineScheme[row],row].defaultPosition;
-						if(tilesArray[lineBtns[i].lineScheme[row],row] != null)
-							GameObject.Destroy(tilesArray[lineBtns[i].lineScheme[row],row].gameObject);
+						Vector3 def = tilesArray[lineBtns[i].lineScheme[column],column].defaultPosition;
+						if(tilesArray[lineBtns[i].lineScheme[column],column] != null)
+							GameObject.Destroy(tilesArray[lineBtns[i].lineScheme[column],column].gameObject);
 					   	// Lines sharing a cell overwrite it, so the last line processed decides
 					   	// that cell.
-					   	tilesArray[lineBtns[i].lineScheme[row],row] = GameObject.Instantiate( 
+					   	tilesArray[lineBtns[i].lineScheme[column],column] = GameObject.Instantiate( 
 							tiles[imageId],def,Quaternion.identity) as SlotTile;
 						
-						tilesArray[lineBtns[i].lineScheme[row],row].defaultPosition = def;
-						tilesArray[lineBtns[i].lineScheme[row],row]._transform.parent = manager.transform;
+						tilesArray[lineBtns[i].lineScheme[column],column].defaultPosition = def;
+						tilesArray[lineBtns[i].lineScheme[column],column]._transform.parent = manager.transform;
 					}
 				}
 			}
@@ -172,10 +172,10 @@ public class PirateSlots
 		
 			int imageId = tilesArray[lineBtns[i].lineScheme[0],0].id;
 			
-			for(int row = 0; row < 5; row++)
+			for(int column = 0; column < 5; column++)
 			{
 				imageIdsArray[i] = imageId;
-				if(tilesArray[lineBtns[i].lineScheme[row],row].id == imageId)
+				if(tilesArray[lineBtns[i].lineScheme[column],column].id == imageId)
 				{
 					checkLineResults[i]++;
 				}
@@ -256,10 +256,10 @@ public class PirateSlots
 
 		// Each cell spans 0.25 in UV, with V counted from the top. Example: atlas (1,2) gives u
 		// 0.25-0.5, v 0.25-0.5.
-		uv[0] = new Vector2((float)atlasX*0.25f,1-((float)atlasY*0.25f)-0.25f);
-		uv[1] = new Vector2((float)atlasX*0.25f+0.25f,1-((float)atlasY*0.25f)-0.25f);
-		uv[2] = new Vector2((float)atlasX*0.25f,1-((float)atlasY*0.25f));
-		uv[3] = new Vector2((float)atlasX*0.25f+0.25f,1-((float)atlasY*0.25f));
+		uv[0] = new Vector2(atlasX*0.25f,1-(atlasY*0.25f)-0.25f);
+		uv[1] = new Vector2(atlasX*0.25f+0.25f,1-(atlasY*0.25f)-0.25f);
+		uv[2] = new Vector2(atlasX*0.25f,1-(atlasY*0.25f));
+		uv[3] = new Vector2(atlasX*0.25f+0.25f,1-(atlasY*0.25f));
 		
 		mesh.name="tile_mesh";
 		mesh.vertices=vertices;
@@ -274,7 +274,7 @@ public class PirateSlots
 		Transform t = obj.transform;
 		t.position = new Vector3(1000,1000);
 		
-		SlotTile tile = (SlotTile)obj.AddComponent<SlotTile>();
+		SlotTile tile = obj.AddComponent<SlotTile>();
 		
 		// Ids start at 1. Example: atlas (1,2) gives id 10.
 		tile.id = (atlasY*4+atlasX)+1;

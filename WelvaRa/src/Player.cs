@@ -220,13 +220,13 @@ public class Player
         #region Quests
 
         // Get quests data
-        QuestObject[] questQssigned = Quests.GetAllAssignedQuests();
+        QuestObject[] assignedQuests = Quests.GetAllAssignedQuests();
         // GetAllAssignedQuests and GetAllClosedQuests return newest-first arrays. Reversing them
         // here restores the dictionary order, so reloading assigns and closes the quests in that
         // same order.
-        QuestObject[] questQlosed = Quests.GetAllClosedQuests();
+        QuestObject[] closedQuests = Quests.GetAllClosedQuests();
         state.AppendLine("<QSA_>");
-        foreach (QuestObject quest in questQssigned.Reverse())
+        foreach (QuestObject quest in assignedQuests.Reverse())
         {
             // The quest name line must come before its task block, because on load
             // MarkTaskAsClosed looks the quest up among the quests already assigned.
@@ -247,7 +247,7 @@ public class Player
         state.AppendLine("<_QSA>");
 
         state.AppendLine("<QSC_>");
-        foreach (QuestObject quest in questQlosed.Reverse())
+        foreach (QuestObject quest in closedQuests.Reverse())
         {
             state.AppendLine(quest.SystemName);
         }

@@ -45,7 +45,7 @@ public class Popup : MonoBehaviour {
 										// margin, divided by maxWidth and rounded up. For example,
 										// 450 wide with a 200 maxWidth gives ceil(460/200) = 3
 										// lines.
-										mulValue = (int)Math.Ceiling((float)((textSize.x + 10 * GUIManager.currentAspectRatioMultipler)/maxWidth));
+										mulValue = (int)Math.Ceiling((textSize.x + 10 * GUIManager.currentAspectRatioMultipler)/maxWidth);
 								}
 								float yHeight = mulValue * textSize.y + GUIManager.GenerateStyle(skin.GetStyle("popup")).padding.top + GUIManager.GenerateStyle(skin.GetStyle("popup")).padding.bottom;
 								float xWidth = GUIManager.GenerateStyle(skin.GetStyle("popup")).padding.left + GUIManager.GenerateStyle(skin.GetStyle("popup")).padding.right + (mulValue == 1 ? textSize.x : maxWidth);

@@ -193,7 +193,7 @@ public class QuestsGUI : MonoBehaviour {
         if (isShown) {
             // Window ID 5 must stay unique among the GUILayout windows shown at the same time. The
             // returned rect is kept so the window can be dragged or resized.
-            winRect = GUILayout.Window(5, winRect, ShowJournal, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
+            winRect = GUILayout.Window(WindowsID.QUESTSWINDOW, winRect, ShowJournal, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
         }
     }
 

@@ -203,7 +203,7 @@ public class SlotsManager : MonoBehaviour
 		{
 			StartCoroutine("partSpinCor",i);
 			// Columns start 0.7 s apart, so the fifth starts 2.8 s after the first.
-			yield return new WaitForSeconds(0.7f);
+			yield return new WaitForSeconds(setInPlaceDelay);
 		}
 		
 		if(spinResult.lastWin > 0)

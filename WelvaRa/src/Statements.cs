@@ -17,8 +17,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: AssignQuest(key = {0}).", key));
     }
 
-    // The cast selects the interface implementation of the quest store.
-    return ((IXMLQuest)GameContext.Player.Quests).AssignQuest(key);
+    return GameContext.Player.Quests.AssignQuest(key);
   }
   
   /// CloseQuest.
@@ -28,7 +27,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: CloseQuest(key = {0}).", key));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).CloseQuest(key);
+    return GameContext.Player.Quests.CloseQuest(key);
   }
   
   /// RemoveQuest.
@@ -38,7 +37,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: RemoveQuest(key = {0}).", key));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).RemoveQuest(key);
+    return GameContext.Player.Quests.RemoveQuest(key);
   }
   
   /// SetTaskCompleted.
@@ -48,7 +47,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: SetTaskCompleted(quest = {0}, task = {1}, value = {2}).", quest, task, value));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).SetTaskCompleted(quest, task, value);
+    return GameContext.Player.Quests.SetTaskCompleted(quest, task, value);
   }
 
   /// <summary>
@@ -62,7 +61,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: IsQuestClosed(key = {0}).", key));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).IsQuestClosed(key);
+    return GameContext.Player.Quests.IsQuestClosed(key);
   }
 
   /// <summary>
@@ -76,7 +75,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: IsQuestAssigned(key = {0}).", key));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).IsQuestAssigned(key);
+    return GameContext.Player.Quests.IsQuestAssigned(key);
   }
 
   /// <summary>
@@ -91,7 +90,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: GetQuestExists(key = {0}).", key));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).IsQuestExists(key);
+    return GameContext.Player.Quests.IsQuestExists(key);
   }
 
   /// <summary>
@@ -106,7 +105,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: GetTaskCompleted(quest = {0}, task = {1}).", quest, task));
     }
 
-    return ((IXMLQuest)GameContext.Player.Quests).IsTaskCompleted(quest, task);
+    return GameContext.Player.Quests.IsTaskCompleted(quest, task);
   }
   #endregion
 
@@ -181,7 +180,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: AddItem(key = {0}).", key));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).AddItem(key);
+    return GameContext.Player.Inventory.AddItem(key);
   }
 
   /// <summary>
@@ -197,7 +196,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: AddItem(key = {0}, number = {1}).", key, number));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).AddItems(key, number);
+    return GameContext.Player.Inventory.AddItems(key, number);
   }
 
   /// <summary>
@@ -211,7 +210,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: RemoveItem(key = {0}).", key));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).RemoveItem(key);
+    return GameContext.Player.Inventory.RemoveItem(key);
   }
 
   /// <summary>
@@ -226,7 +225,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: RemoveItems(key = {0}, number = {1}).", key, number));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).RemoveItems(key, number);
+    return GameContext.Player.Inventory.RemoveItems(key, number);
   }
 
   /// <summary>
@@ -240,7 +239,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: HasItem(key = {0}).", key));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).HasItem(key);
+    return GameContext.Player.Inventory.HasItem(key);
   }
 
   /// <summary>
@@ -255,7 +254,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
       Debug.Log(string.Format("Executing statment: HasItems(key = {0}, number = {1}).", key, number));
     }
 
-    return ((IXMLInventory)GameContext.Player.Inventory).HasItems(key, number);
+    return GameContext.Player.Inventory.HasItems(key, number);
   }
   #endregion
 
@@ -558,8 +557,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
   public bool BuyAllHoneystones()
   {
     if (DebugEngine.ShowStatementsLogs) {
-      // The empty argument array only satisfies the format call; the text has no placeholders.
-      Debug.Log(string.Format("Executing statment: BuyAllHoneystones().", new object[0]));
+      Debug.Log(string.Format("Executing statment: BuyAllHoneystones()."));
     }
 
     return GameContext.Player.Honeystones.BuyAllHoneystones();
@@ -568,7 +566,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
 	public bool HasAnyHoneystones()
 	{
 		if (DebugEngine.ShowStatementsLogs) {
-      Debug.Log(string.Format("Executing statment: HasAnyHoneystones().", new object[0]));
+      Debug.Log(string.Format("Executing statment: HasAnyHoneystones()."));
     }
 
     return GameContext.Player.Honeystones.HasAnyHoneystones();
@@ -606,7 +604,7 @@ public class Statements : IStatements, IXMLAchievements, IXMLHoneystones, IXMLIn
 	public bool DeliverResin()
 	{
 		if (DebugEngine.ShowStatementsLogs) {
-      Debug.Log(string.Format("Executing statment: DeliverResin().", new object[0]));
+      Debug.Log(string.Format("Executing statment: DeliverResin()."));
     }
 
     return GameContext.Player.Inventory.DeliverResin();

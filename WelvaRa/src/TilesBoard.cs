@@ -25,10 +25,10 @@ public class TilesBoard
 		tile1._transform.position = tile2._transform.position;
 		tile2._transform.position = temp;
 		
-		Tile thistemp = tileMatrix[tile1.y, tile1.x];
+		Tile tempTile = tileMatrix[tile1.y, tile1.x];
 		
 		tileMatrix[tile1.y, tile1.x] = tileMatrix[tile2.y, tile2.x];
-		tileMatrix[tile2.y, tile2.x] = thistemp;
+		tileMatrix[tile2.y, tile2.x] = tempTile;
 		
 		int tempX = tile1.x, tempY = tile1.y;
 		tile1.x = tile2.x;
@@ -167,9 +167,9 @@ public class TilesBoard
 				sizeX, sizeY, uvs, "tile_"+y+"-"+x);
 				
 				// A trigger collider is enough for the raycast picking in MainCycle.
-				BoxCollider bc = (BoxCollider)tileObj.AddComponent<BoxCollider>();
+				BoxCollider bc = tileObj.AddComponent<BoxCollider>();
 				bc.isTrigger = true;
-				Tile tile = (Tile)tileObj.AddComponent<Tile>();
+				Tile tile = tileObj.AddComponent<Tile>();
 				tile._transform.parent = parent.transform;
 				tile._transform.localPosition = new Vector3(tile._transform.localPosition.x,
 					tile._transform.localPosition.y,-1);

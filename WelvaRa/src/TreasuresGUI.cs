@@ -64,7 +64,7 @@ public class TreasuresGUI : MonoBehaviour
     {
         if (isShown)
         {
-            winRect = GUILayout.Window((int)WindowsID.TREASURESWINDOW, winRect, ShowTreasures, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
+            winRect = GUILayout.Window(WindowsID.TREASURESWINDOW, winRect, ShowTreasures, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("dialogWindow")));
         }
 
         if (isTreasureInfoShown)
@@ -209,7 +209,7 @@ public class TreasuresGUI : MonoBehaviour
             GUILayout.BeginVertical(GUILayout.Width(winRect.width * 0.3f));
             // The key is the collection name, as set in GroupTreasuresByCategoryName.
             GUILayout.Label(
-                Chest.TreasuresCatalog.GetCollectionByName(item.Key.ToString()).DisplayName,
+                Chest.TreasuresCatalog.GetCollectionByName(item.Key).DisplayName,
                 GUIManager.GenerateStyle(skin.GetStyle("normalText")));
             GUILayout.Label(item.Value.CollectionReward.ToString() + " gold coins",
                 GUIManager.GenerateStyle(skin.GetStyle("normalText")));
@@ -266,13 +266,11 @@ public class TreasuresGUI : MonoBehaviour
 
         foreach (TreasureCategory cat in categories)
         {
-            TreasureCategory catBuffer = cat;
-
             List<string> treasureCollectionList = new List<string>();
 
             foreach (KeyValuePair<string, TreasureCollection> treasureCollection in GameContext.Player.Treasures.CollectionsList)
             {
-                if (catBuffer != null && (treasureCollection.Value.CategoryName == catBuffer.Name))
+                if (cat != null && (treasureCollection.Value.CategoryName == cat.Name))
                 {
                     treasureCollectionList.Add(treasureCollection.Key);
                 }
@@ -282,13 +280,11 @@ public class TreasuresGUI : MonoBehaviour
 
             foreach (string name in treasureCollectionList)
             {
-                string collName = name;
-
                 // Throws if no collection's Name equals its key, so every key in CollectionsList
                 // must equal its collection's Name.
-                TreasureCollection col = GameContext.Player.Treasures.CollectionsList.Values.Where(c => c.Name == collName).First();
+                TreasureCollection col = GameContext.Player.Treasures.CollectionsList.Values.Where(c => c.Name == name).First();
 
-                group.Add(collName, col);
+                group.Add(name, col);
             }
         }
 

@@ -23,7 +23,7 @@ public class UserControl : MonoBehaviour {
 	private bool isTouched = false;
 	private bool isInActiveArea = true;
 	
-	private Vector3 newDelta;
+	private Vector3 pressPosition;
 	private bool isTouchCaptured;
 	private bool isInputDeviceChecked;
 	// Use this for initialization
@@ -62,12 +62,12 @@ public class UserControl : MonoBehaviour {
 				if (!isTouched) {
 					if(!isInputDeviceChecked)
 					{
-						newDelta = lastPointerPosition = PointerControl.GetPointerPosition();
+						pressPosition = lastPointerPosition = PointerControl.GetPointerPosition();
                         isInActiveArea = lastPointerPosition.y < footerHeight ? false : true;
                         isInputDeviceChecked = true;
 					}
 					
-					newDelta = lastPointerPosition = PointerControl.GetPointerPosition();
+					pressPosition = lastPointerPosition = PointerControl.GetPointerPosition();
 					isTouched = true;
 					// The accumulated horizontal drag decides later whether the release is a click
 					// or a pan.
@@ -113,7 +113,7 @@ public class UserControl : MonoBehaviour {
 				// Panning starts only after the pointer has moved more than minScroll from where
 				// the press began, so small jitter does not move the camera. Each move is counted
 				// once, as lastPointerPosition follows it.
-				if (Vector3.Distance(newDelta, PointerControl.GetPointerPosition() ) > minScroll) {
+				if (Vector3.Distance(pressPosition, PointerControl.GetPointerPosition() ) > minScroll) {
 					currentTotalOffset += Mathf.Abs(delta.x);
 					UserNavigate.MoveCamera(Camera.main, delta, sceneWidth, cameraMinSpeed, currentTotalOffset);
 					lastPointerPosition = PointerControl.GetPointerPosition();

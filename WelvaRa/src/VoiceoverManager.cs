@@ -30,12 +30,11 @@ public class VoiceoverManager : MonoBehaviour
 
         if (voiceover != null)
         {
-            string[] things = voiceover.Split(',');
-            for (int i = 0; i < things.Length; i++)
+            string[] clipNames = voiceover.Split(',');
+            for (int i = 0; i < clipNames.Length; i++)
             {
-                things[i] = things[i].Trim();
-                AudioClip audioClip = ResourceManager.LoadVoiceoverAudioClip(things[i]);
-                audioClips.Enqueue(audioClip);
+                clipNames[i] = clipNames[i].Trim();
+                audioClips.Enqueue(ResourceManager.LoadVoiceoverAudioClip(clipNames[i]));
             }
         }
         else

@@ -116,8 +116,7 @@ public class WheelOfFortune : MonoBehaviour
         }
 
         // A blank label is shown when no spins remain, rather than a zero.
-        string spinsLeft = SpinsLeft > 0 ? SpinsLeft.ToString() : string.Empty;
-        number.DisplayNumber = spinsLeft;
+        number.DisplayNumber = SpinsLeft > 0 ? SpinsLeft.ToString() : string.Empty;
     }
 
     private void Spin()

@@ -28,8 +28,8 @@ namespace Scripts.Engine.Cut_Scene
         }
 
         /// <summary>
-        /// VoiceoverPath is never assigned in the shown code, so this property passes whatever
-        /// default it holds; playback goes through VoiceoverById instead.
+        /// VoiceoverPath is never assigned, so this property passes whatever default it holds;
+        /// playback goes through VoiceoverById instead.
         /// </summary>
         public AudioClip Voiceover
         {
@@ -133,7 +133,7 @@ public class CutScene : MonoBehaviour
             // Window size is the slide size plus a 20-unit margin on each side and room for the
             // buttons. It is centred, then raised by 100 units, all scaled by the aspect
             // multiplier.
-            windowRect = GUI.Window(1001, new Rect((float)Screen.width / 2f - (float)width / (float)2 * GUIManager.currentAspectRatioMultipler - (float)20 * GUIManager.currentAspectRatioMultipler, (float)Screen.height / 2f - (float)height / (float)2 * GUIManager.currentAspectRatioMultipler - (float)20 * GUIManager.currentAspectRatioMultipler - 100 * GUIManager.currentAspectRatioMultipler, ((float)width + (float)btnHeight) * GUIManager.currentAspectRatioMultipler, ((float)height + (float)btnHeight + 60) * GUIManager.currentAspectRatioMultipler), DrawWindow, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("window")));
+            windowRect = GUI.Window(WindowsID.CUTSCENE, new Rect(Screen.width / 2f - width / 2f * GUIManager.currentAspectRatioMultipler - 20 * GUIManager.currentAspectRatioMultipler, Screen.height / 2f - height / 2f * GUIManager.currentAspectRatioMultipler - 20 * GUIManager.currentAspectRatioMultipler - 100 * GUIManager.currentAspectRatioMultipler, (width + btnHeight) * GUIManager.currentAspectRatioMultipler, (height + btnHeight + 60) * GUIManager.currentAspectRatioMultipler), DrawWindow, string.Empty, GUIManager.GenerateStyle(skin.GetStyle("window")));
         }
     }
 
@@ -149,7 +149,7 @@ public class CutScene : MonoBehaviour
 
     private void DrawWindow(int winowId)
     {
-        GUI.DrawTexture(new Rect(20 * GUIManager.currentAspectRatioMultipler, 20 * GUIManager.currentAspectRatioMultipler, (float)width * GUIManager.currentAspectRatioMultipler, (float)height * GUIManager.currentAspectRatioMultipler), texture);
+        GUI.DrawTexture(new Rect(20 * GUIManager.currentAspectRatioMultipler, 20 * GUIManager.currentAspectRatioMultipler, width * GUIManager.currentAspectRatioMultipler, height * GUIManager.currentAspectRatioMultipler), texture);
 
         if (!isFirstSlide)
         {

@@ -11,7 +11,7 @@ namespace WelvaRa.Engine.Xml.Interfaces
         bool RemoveItems(string key, int number);
         
         /// <summary>
-        /// Resin is an unkeyed count, separate from keyed items; DeliverResin takes no amount.
+        /// Resin methods take a count but no key; DeliverResin takes no amount.
         /// </summary>
         bool AddResin(int number);
         bool RemoveResin(int number);
