@@ -17,6 +17,8 @@ namespace WelvaRa.Tests
 			Play.Boot(Play.NewPrefs(), 0, grid);
 			// A new program starts with no result dialog up; these flags are static, so clear what an earlier test left.
 			PlayingField.showEndGamePopup = GoldRush.showEndGamePopup = false;
+			// GridView's chips come from Match3Controller's own System.Random, which the host's seed does not reach: seeded here, each board is the same on every run.
+			typeof(Match3Controller).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(0));
 			Play.Run("press English", "press New game", "type Ann", "press Ok", "wait 6");
 			if (from != null)
 			{
@@ -86,14 +88,16 @@ namespace WelvaRa.Tests
 			Play.Run("drag " + point(move[0]) + " " + point(move[1]));
 		}
 
-		/// <summary>Plays the lines it finds until done, at most the given number of swaps.</summary>
+		/// <summary>Plays the lines it finds until done, at most the given number of swaps, each once the chips have stopped moving, as a player waits for the board to settle.</summary>
 		private static void PlayUntil(bool grid, Func<bool> done, int swaps)
 		{
-			while (!done() && swaps > 0)
+			int waits = 0;
+			while (!done() && swaps > 0 && waits < 1000)
 			{
 				var move = FindMove(Board(grid), true);
-				if (move == null)
+				if (move == null || UnityEngine.Object.FindObjectsOfType(typeof(Match3BaseItem)).Any(chip => ((Component)chip).GetComponent<iTween>() != null))
 				{
+					waits++;
 					Play.Run("wait 0.5");
 					continue;
 				}
