@@ -261,10 +261,12 @@ public partial class GridView : PackedSprite
 
     /// <summary>
     /// Handles events one at a time, each waiting for its own animation, until the controller's
-    /// queue is empty.
+    /// queue is empty. It begins a frame later: a swap's two tweens end in the same frame, and the
+    /// one without the callback may not have made its last step yet.
     /// </summary>
     IEnumerator QueuePing()
     {
+        yield return null;
         while (true)
         {
             var e = match3Controller.GetNextEvent();

@@ -47,7 +47,7 @@ namespace WelvaRa.Tests
 			foreach (Match3Item chip in UnityEngine.Object.FindObjectsOfType(typeof(Match3Item)))
 			{
 				Vector3 p = chip.transform.position;
-				bool inCell = Math.Abs(p.x - (55 + 70 * chip.Coords.X)) < 10 && Math.Abs(p.y - (629 - 70 * chip.Coords.Y)) < 10;
+				bool inCell = Math.Abs(p.x - (55 + 70 * chip.Coords.X)) < 0.01f && Math.Abs(p.y - (629 - 70 * chip.Coords.Y)) < 0.01f;
 				if (check)
 				{
 					Assert.True(inCell, "chip out of its cell");
